@@ -1,0 +1,15 @@
+namespace ClonerMetro.Common.Downloader
+{
+    class DownloadFactory
+    {
+        public IClonerDownloader CreateDownloader()
+        {
+            return new ChangeSpecWebClientDownloader();
+        }
+
+        public IClonerDownloader CreateBackupDownloader()
+        {
+            return new BackupWebClientDownloader();
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Web.Script.Serialization;
+using System.Text;
+using System.Linq;
+
+namespace ClonerMetro.Common.JSon
+{
+    public class FromJsonToObject<T> : GetInfosFromRepository
+    {
+        protected T widgetInfomation;
+        public T WidgetInfo
+        {
+            get
+            {
+                return widgetInfomation;
+            }
+        }
+
+        protected string jsonString = string.Empty;
+        public FromJsonToObject(string jSonString)
+        {
+            jsonString = jSonString;
+            Deserialized();   
+
+        }
+
+        protected virtual void Deserialized()
+        {
+            try
+            {
+                System.Runtime.Serialization.Json.DataContractJsonSerializer deserializer =
+                    new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(T));
+
+                if ((typeof(T) == (typeof(PrinterInfo))) && jsonString.Contains("Device Info"))
+                {
+                    jsonString = jsonString.Replace("Device Info", "DevicesInfo");
+                }
+
+                System.IO.MemoryStream ms =
+                    new System.IO.MemoryStream(Encoding.UTF8.GetBytes(jsonString));
+                T rev = (T)deserializer.ReadObject(ms);
+
+                if (typeof(T) == (typeof(WidgetApp)))
+                {
+                    //Serialize JSon Array of Widget Name
+                    JavaScriptSerializer serializer = new JavaScriptSerializer();
+                    Dictionary<string, object> items = serializer.DeserializeObject(jsonString) as Dictionary<string, object>;
+
+                    Dictionary<string, object> widgetObj = (Dictionary<string, object>)items["WidgetApp"];
+                    object[] widgetArra = (object[])widgetObj["Name"];
+                    ((object)rev as WidgetApp).WidgetAppInfo.ListName = GetListLangText(widgetArra);
+
+                    object[] widgetArra1 = (object[])widgetObj["Short_Description"];
+                    ((object)rev as WidgetApp).WidgetAppInfo.ListShort_Description = GetListLangText(widgetArra1);
+                    object[] widgetArra2 = (object[])widgetObj["Long_Description"];
+                    ((object)rev as WidgetApp).WidgetAppInfo.ListLong_Description = GetListLangText(widgetArra2);
+
+                }
+                widgetInfomation = rev;
+
+            }
+            catch (Exception)
+            {
+            }
+           
+        }
+
+        private List<global::ClonerMetro.Common.JSon.Lang_Text> GetListLangText(object[]  widgetArray)
+        {
+            List<Lang_Text> listLang = new List<Lang_Text>();
+            for (int i = 0; i < widgetArray.Count(); i++)
+            {
+                try
+                {
+                    Dictionary<string, object> iNDAppAttr1 = (Dictionary<string, object>)widgetArray[i];
+                    Lang_Text lang_Text = new Lang_Text();
+                    lang_Text.lang = iNDAppAttr1.ElementAt(i).Key.ToString();
+                    lang_Text.text = iNDAppAttr1.ElementAt(i).Value.ToString();
+                    listLang.Add(lang_Text);
+                }
+                catch
+                { 
+                    
+                }
+            }
+
+            return listLang;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ClonerMetro.Common.JSon
+{
+    public class WidgetInfos
+    {
+        public WidgetCatalog WidgetCatalog { get; set; }
+    }
+}

@@ -5,7 +5,7 @@ using System.Xml;
 using ClonerMetro.Common;
 using ClonerMetro.Common.Downloader;
 
-namespace ClonerMetro.PrinterManagement
+namespace ClonerMetro.Common
 {
     /// <summary>
     /// Firmware information object

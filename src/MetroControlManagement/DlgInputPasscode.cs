@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using ClonerMetro.MetroCore;
-using ClonerMetro.Common.Services.CommenAPI;
 
 namespace ClonerMetro
 {

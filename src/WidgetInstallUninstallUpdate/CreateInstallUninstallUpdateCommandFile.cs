@@ -8,7 +8,7 @@ namespace ClonerMetro.WidgetInstallUninstallUpdate
     using ClonerMetro.Common.Validation.Base;
     using ClonerMetro.Common.Validation.ValidationConstructor;
     using ClonerMetro.Common.FileCreator;
-    using ClonerMetro.Common.Logger.TraceLog;
+    using ClonerMetro.Common.JSon;
 
     public class CreateInstallUninstallUpdateCommandFile : InstallUninstallUpdateWidgetHandler
     {

@@ -11,7 +11,6 @@ using System.Security.Permissions;
 using System.Threading;
 using ClonerMetro.PrinterListControl;
 using ClonerMetro.WidgetManagement;
-using ClonerMetro.PrinterInstall;
 using ClonerMetro.WidgetInstallUninstallUpdate;
 using ClonerMetro.Hook;
 using ClonerMetro.PrinterManagement;

@@ -15,7 +15,6 @@ using System.Net;
 using System.Threading;
 using ClonerMetro.PrinterListControl;
 using ClonerMetro.WidgetManagement;
-using ClonerMetro.PrinterInstall;
 using ClonerMetro.WidgetInstallUninstallUpdate;
 using ClonerMetro.Hook;
 using ClonerMetro.PrinterManagement;

@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ClonerMetro.Common;
+using CommandFile = ClonerMetro.Common.CommandFile;
 using ClonerMetro.MetroControlManagement;
 using ClonerMetro.Common.JSon;
 

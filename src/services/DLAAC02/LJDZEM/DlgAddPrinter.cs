@@ -17,7 +17,6 @@ using ClonerMetro.ControlsCustom;
 using ClonerMetro.MetroControlManagement.Forms;
 using ClonerMetro.Common.Downloader;
 using ClonerMetro.Hook;
-using ClonerMetro.RestApi;
 
 using System.Text.RegularExpressions;
 

@@ -7,7 +7,6 @@ using ClonerMetro.Common.Extension;
 using System.Windows.Forms;
 using ClonerMetro.HandleException.Exceptions;
 using System.Diagnostics;
-using ClonerMetro.Common.Define;
 
 namespace ClonerMetro.Common.Downloader
 {

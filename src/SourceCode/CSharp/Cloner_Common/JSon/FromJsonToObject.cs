@@ -75,8 +75,8 @@ namespace ClonerMetro.Common.JSon
                 {
                     Dictionary<string, object> iNDAppAttr1 = (Dictionary<string, object>)widgetArray[i];
                     Lang_Text lang_Text = new Lang_Text();
-                    lang_Text.lang = iNDAppAttr1.ElementAt(i).Key.ToString();
-                    lang_Text.text = iNDAppAttr1.ElementAt(i).Value.ToString();
+                    lang_Text.lang = iNDAppAttr1.ElementAt(0).Key.ToString();
+                    lang_Text.text = iNDAppAttr1.ElementAt(0).Value.ToString();
                     listLang.Add(lang_Text);
                 }
                 catch

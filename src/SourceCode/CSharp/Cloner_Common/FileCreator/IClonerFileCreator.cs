@@ -1,0 +1,7 @@
+namespace ClonerMetro.Common.FileCreator
+{
+    public interface IClonerFileCreator
+    {
+        void CreateFile(byte[] byteArray, string fileName);
+    }
+}

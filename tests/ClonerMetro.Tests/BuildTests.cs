@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using ClonerMetro.Common.CommandFile;
+using Xunit;
+
+namespace ClonerMetro.Tests
+{
+    public class BuildTests
+    {
+        private static string SettingsWithout(string key)
+        {
+            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppSetting._SETTING_FILE_DEBUG);
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ini");
+            File.WriteAllLines(path, File.ReadAllLines(source).Where(l => !l.StartsWith(key + "=")));
+            return path;
+        }
+
+        [Fact]
+        public void InitSetting_ReadsTheSettingsFile_AndFailsWithoutARequiredKey()
+        {
+            AppSetting.gAppSettingFileDebug = SettingsWithout("NoSuchKey");
+            Assert.True(AppSetting.InitSetting());
+            Assert.Equal("Torritix 2665dnf", AppSetting.gAppSetting.printerName);
+            Assert.Equal(new[] { "1.3.6.1.4.1.2699.1.2" }, AppSetting.gAppSetting.printerSysOIDList);
+            Assert.Equal("public", AppSetting.gAppSetting.mibCommunity);
+            Assert.Equal(3, AppSetting.gAppSetting.bMaxNum_BackupPrinter);
+
+            AppSetting.gAppSettingFileDebug = SettingsWithout("MibCommunity");
+            Assert.False(AppSetting.InitSetting());
+        }
+
+        [Fact]
+        public void PrinterData_IsKeptEncodedAcrossInitSetting()
+        {
+            AppSetting.gsAppDataFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            PrinterData.InitSetting();
+            PRINT_SETTING printer = new PRINT_SETTING { macAddress = "001122334455", sysName = "Printer-A", ipv4Address = "127.0.0.2", cert_id = "admin", cert_pass = "1234", cert_bSavePass = true };
+            PrinterData.AppendItem(printer);
+            printer.sysName = "Printer-B";
+            Assert.True(PrinterData.Replace(printer, 0));
+            Assert.False(PrinterData.Replace(printer, 1));
+            File.Delete(PrinterData.gPrinterSettingFile);
+
+            PrinterData.InitSetting();
+            Assert.Single(PrinterData.gPrinterList);
+            Assert.Equal("Printer-B", PrinterData.gPrinterList[0].sysName);
+            Assert.Equal("1234", PrinterData.gPrinterList[0].cert_pass);
+            Assert.True(PrinterData.gPrinterList[0].cert_bSavePass);
+            Assert.DoesNotContain("Printer-B", File.ReadAllText(Path.Combine(AppSetting.gsAppDataFolder, "PrinterList.dat")));
+
+            PrinterData.RemoveItem(0);
+            PrinterData.InitSetting();
+            Assert.Empty(PrinterData.gPrinterList);
+        }
+
+        [Fact]
+        public void Localize_GivesTheEnglishText_AndEmptyForAnUnknownKey()
+        {
+            Assert.Equal("OK", Localize.GetLocalize("IDS_OK"));
+            Assert.Equal(string.Empty, Localize.GetLocalize("NO_SUCH_KEY"));
+        }
+
+        [Fact]
+        public void CommandFile_HasHeaderWopsPartAndChecksums()
+        {
+            byte[] delete = new WOPS_CMD_DELETE_STR("WIDGET01").ToByteArray();
+            byte[] file = new INSTALL_UNINSTALL_UPDATE_CMD_FILE(delete).ToByteArray();
+
+            byte[] uel = Encoding.ASCII.GetBytes("\x1b%-12345X");
+            byte[] pjl = Encoding.ASCII.GetBytes("@PJL ENTER LANGUAGE=DOWNLOAD\r\n");
+            Assert.Equal(uel.Concat(pjl), file.Take(uel.Length + pjl.Length));
+            Assert.Equal(uel, file.Skip(file.Length - uel.Length));
+
+            int header = uel.Length + pjl.Length;
+            Assert.Equal("KJSMRT-AIO-AG-B\0", Encoding.ASCII.GetString(file, header, 16));
+            int sizeWops = BigEndian(file, header + 16 + 16 + 12);
+            uint checkSumWops = (uint)BigEndian(file, header + 16 + 16 + 16);
+            uint checkSumHeader = (uint)BigEndian(file, header + 16 + 16 + 28);
+            byte[] wops = file.Skip(header + 64).Take(sizeWops).ToArray();
+
+            Assert.Equal(20 + delete.Length + 20, sizeWops);
+            Assert.Equal(0, sizeWops % 4);
+            Assert.Equal((int)E_WOPS_CMD.WOPS_CMD_START, BigEndian(wops, 0));
+            Assert.Equal(delete, wops.Skip(20).Take(delete.Length));
+            Assert.Equal((int)E_WOPS_CMD.WOPS_CMD_END, BigEndian(wops, 20 + delete.Length));
+            Assert.Equal(CheckSum.CalculateCheckSum(wops), checkSumWops);
+            Assert.Equal(CheckSum.CalculateCheckSum(file.Skip(header).Take(60).ToArray()), checkSumHeader);
+            Assert.Equal(header + 64 + sizeWops + uel.Length, file.Length);
+        }
+
+        private static int BigEndian(byte[] b, int i)
+        {
+            return (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3];
+        }
+    }
+}

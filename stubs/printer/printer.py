@@ -125,7 +125,8 @@ def parse_job(data):
 
 def describe(kind, value):
     if kind != "commands":
-        return ["FIRMWARE ESS %s" % value if kind == "firmware" else "RESTORE size %d" % len(value)]
+        return ["FIRMWARE ESS %s" % value if kind == "firmware"
+                else "RESTORE size %d" % len(value)]
     return ["DELETE %(id)s" % c if c["cmd"] == "DELETE" else
             "%s %s %s fw %s size %d" % (c["cmd"], c["id"], c["version"], c["framework"],
                                         len(c["data"])) for c in value]

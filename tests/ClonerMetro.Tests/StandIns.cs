@@ -1,0 +1,47 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+namespace ClonerMetro.Tests
+{
+    // Starts the stand-ins of stubs/ for a test and stops them after it
+    public sealed class StandIn : IDisposable
+    {
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
+        private readonly Process process;
+
+        private StandIn(string arguments)
+        {
+            process = Process.Start(new ProcessStartInfo("python3", arguments) { UseShellExecute = false, RedirectStandardError = true });
+            process.ErrorDataReceived += (s, e) => { };
+            process.BeginErrorReadLine();
+            Thread.Sleep(700);
+        }
+
+        public static StandIn Printer(string address, string name, string extra = "")
+        {
+            string state = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            return new StandIn(string.Format("{0}/stubs/printer/printer.py --address {1} --oid 1.3.6.1.4.1.2699.1.2 --name {2} --mac 00:11:22:33:44:55 --location Lab "
+                + "--descr \"Torritix 2665dnf; Net 95.21, ESS 1.0.0, EC 2.1\" --hrdescr \"Torritix 2665dnf; ESS 1.0.0\" --framework 1.0.0 --state {3} {4}", Root, address, name, state, extra));
+        }
+
+        public static StandIn Repository(string folder, int port)
+        {
+            return new StandIn(string.Format("-m http.server --bind 127.0.0.1 {0} --directory {1}", port, folder));
+        }
+
+        public static void Settings()
+        {
+            AppSetting.gAppSettingFileDebug = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppSetting._SETTING_FILE_DEBUG);
+            AppSetting.InitSetting();
+            Directory.CreateDirectory(AppSetting.gsTempAppDataFolder);
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
+        }
+    }
+}

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using ClonerMetro.Common.CommandFile;
 using Xunit;
@@ -58,6 +59,7 @@ namespace ClonerMetro.Tests
         [Fact]
         public void Localize_GivesTheEnglishText_AndEmptyForAnUnknownKey()
         {
+            typeof(Localize).GetField("_LOCALIZE_FILE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cloner.xml"));
             Assert.Equal("OK", Localize.GetLocalize("IDS_OK"));
             Assert.Equal(string.Empty, Localize.GetLocalize("NO_SUCH_KEY"));
         }

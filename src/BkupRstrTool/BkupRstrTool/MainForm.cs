@@ -324,8 +324,6 @@ namespace ClonerMetro
             this.lb_Connecting.Text = Localize.GetLocalize("MSG_START_INFO_GET_WIDGET");
             this.btnApply.Enabled = false;
 
-            ShowInTaskbar = false;
-            ShowInTaskbar = true;
             Activate();
 
             // Check server status

@@ -1,0 +1,12 @@
+namespace ClonerMetro
+{
+    public enum MetroColorStyle
+    {
+        Blue
+    }
+
+    public enum MetroThemeStyle
+    {
+        Light
+    }
+}

@@ -1,0 +1,6 @@
+namespace ClonerMetro.MetroControlManagement.Controls
+{
+    public class MetroStyleManager
+    {
+    }
+}

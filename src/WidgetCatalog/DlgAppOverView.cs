@@ -40,6 +40,7 @@ namespace ClonerMetro.WidgetCatalog
             wgItem.Lang = WidgetButton.CurrentLanguage();
             widgetButton.displayMode = DISPLAY_MODE.MODE_OVERVIEW;
             widgetButton.WgItem = wgItem;
+            widgetButton.SetScale(1);
             lb_LongDescr.Text = wgItem.TextLong_Description;
             if (wgItem.Version != null)
             {
@@ -51,6 +52,7 @@ namespace ClonerMetro.WidgetCatalog
         private void DlgAppOverView_Load(object sender, EventArgs e)
         {
             labelTitle.Text = string.Format(Localize.GetLocalize("IDS_DLG_MAIN_TITLE"), AppSetting.gAppSetting.printerName);
+            Size = Owner.Size;
         }
 
         private void btn_Back_Click(object sender, EventArgs e)
@@ -94,14 +96,14 @@ namespace ClonerMetro.WidgetCatalog
             widgetButton.Location = new Point(93, 129);
 
             lb_LongDescr.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            lb_LongDescr.Location = new Point(93, 400);
+            lb_LongDescr.Location = new Point(93, 260);
             lb_LongDescr.Size = new Size(800, 120);
 
             lb_Version.AutoSize = true;
-            lb_Version.Location = new Point(93, 530);
+            lb_Version.Location = new Point(93, 390);
 
             lb_Copyright.AutoSize = true;
-            lb_Copyright.Location = new Point(93, 555);
+            lb_Copyright.Location = new Point(93, 415);
 
             BackColor = Color.White;
             ClientSize = new Size(1024, 640);

@@ -21,14 +21,19 @@ namespace ClonerMetro.Tests
 
         public static StandIn Printer(string address, string name, string extra = "")
         {
-            string state = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string state = Temp();
             return new StandIn(string.Format("{0}/stubs/printer/printer.py --address {1} --oid 1.3.6.1.4.1.2699.1.2 --name {2} --mac 00:11:22:33:44:55 --location Lab "
                 + "--descr \"Torritix 2665dnf; Net 95.21, ESS 1.0.0, EC 2.1\" --hrdescr \"Torritix 2665dnf; ESS 1.0.0\" --framework 1.0.0 --state {3} {4}", Root, address, name, state, extra));
         }
 
-        public static StandIn Repository(string folder, int port)
+        public static StandIn Repository()
         {
-            return new StandIn(string.Format("-m http.server --bind 127.0.0.1 {0} --directory {1}", port, folder));
+            return new StandIn(string.Format("-m http.server --bind 127.0.0.1 8000 --directory {0}/stubs/repository", Root));
+        }
+
+        public static string Temp()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         }
 
         public static void Settings()

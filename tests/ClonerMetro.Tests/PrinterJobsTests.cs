@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using ClonerMetro.Common;
+using ClonerMetro.Common.CommandFile;
+using ClonerMetro.Common.Downloader;
+using ClonerMetro.Common.JSon;
+using ClonerMetro.Common.Validation.ValidationConstructor;
+using ClonerMetro.WidgetInstallUninstallUpdate;
+using ClonerMetro.WidgetManagement;
+using Xunit;
+
+namespace ClonerMetro.Tests
+{
+    public class PrinterJobsTests
+    {
+        private static string Parse(string commandFile)
+        {
+            Process parser = Process.Start(new ProcessStartInfo("python3", StandIn.Root + "/stubs/printer/printer.py --parse \"" + commandFile + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string output = parser.StandardOutput.ReadToEnd().Trim();
+            parser.WaitForExit();
+            return output;
+        }
+
+        [Fact]
+        public void InstallAndUninstall_AreSentToThePrinter_AndReadBack()
+        {
+            StandIn.Settings();
+            PRINT_SETTING printer = new PRINT_SETTING { ipv4Address = "127.0.0.27", macAddress = "001122334427", sysOID = "1.3.6.1.4.1.2699.1.2" };
+            using (StandIn.Repository())
+            using (StandIn.Printer("127.0.0.27", "Printer-A", "--widget COPYCNTR,1.0.0,1.0.0"))
+            {
+                List<WidgetCatalogInfo> catalogue = WidgetManager.Instance.ServerWidgetInfos.WidgetCatalog.ListWidgetCatalogInfo;
+                printer.listCommand = new Dictionary<WidgetAppInfo, E_WOPS_CMD>
+                {
+                    { catalogue.Single(t => t.ID == "WEATHER1").WidgetAppInfo.WidgetAppInfo, E_WOPS_CMD.WOPS_CMD_INSTALL },
+                    { catalogue.Single(t => t.ID == "COPYCNTR").WidgetAppInfo.WidgetAppInfo, E_WOPS_CMD.WOPS_CMD_DELETE },
+                };
+                CreateInstallUninstallUpdateCommandFile creator = new CreateInstallUninstallUpdateCommandFile();
+                creator.SetSuccessor(new SendWidgetToPrinter());
+                printer = new ClonerMetro.PrinterManagement.GetPrinterInfoFromDataFile().GetPrinterInfo(printer);
+                Assert.True(creator.ProcessRequest(printer));
+                string widgetSize = new FileInfo(catalogue.Single(t => t.ID == "WEATHER1").WidgetAppInfo.WidgetAppInfo.Widget_LocalPath).Length.ToString();
+                Assert.Equal("INSTALL WEATHER1 1.0.0 fw 1.0.0 size " + widgetSize + "\nDELETE COPYCNTR", Parse(creator.Printer.operationCommandFilePath));
+
+                GetPrinterInfoAfterInstallUninstallUpdateWidget after = new GetPrinterInfoAfterInstallUninstallUpdateWidget();
+                after.ProcessRequest(printer);
+                Assert.Equal("COPYCNTR", after.PrinterBeforeInstallUninstallUpdateWidget.currentPrinterInfo.Widget.Single().ID);
+                Assert.Equal("WEATHER1", after.PrinterAfterInstallUninstallUpdateWidget.currentPrinterInfo.Widget.Single().ID);
+                Assert.True(after.PrinterAfterInstallUninstallUpdateWidget.timeUpdate > printer.timeUpdate);
+            }
+        }
+
+        [Fact]
+        public void ValidationChain_RejectsBadWidgets()
+        {
+            string file = Path.GetTempFileName();
+            WidgetAppInfo good = new WidgetAppInfo { ID = "WIDGET01", Version = new Version { Major = "1", Minor = "0", Revision = "0" }, Framework = new Framework { Major = "1", Minor = "0", Revision = "0" }, Widget_LocalPath = file };
+            WidgetAppInfo shortId = new WidgetAppInfo { ID = "WIDGET1", Version = good.Version, Framework = good.Framework, Widget_LocalPath = file };
+            WidgetAppInfo badVersion = new WidgetAppInfo { ID = "WIDGET01", Version = new Version { Major = "1", Minor = "x", Revision = "0" }, Framework = good.Framework, Widget_LocalPath = file };
+            WidgetAppInfo noFile = new WidgetAppInfo { ID = "WIDGET01", Version = good.Version, Framework = good.Framework, Widget_LocalPath = file + ".missing" };
+
+            List<System.Exception> errors;
+            foreach (WidgetAppInfo bad in new[] { shortId, badVersion, noFile })
+            {
+                new WidgetAppInfoValidationConstructor(E_WOPS_CMD.WOPS_CMD_INSTALL).Construct().ProcessRequest(bad, out errors);
+                Assert.Single(errors);
+            }
+            new WidgetAppInfoValidationConstructor(E_WOPS_CMD.WOPS_CMD_UPGRADE).Construct().ProcessRequest(good, out errors);
+            Assert.Empty(errors);
+            new WidgetAppInfoValidationConstructor(E_WOPS_CMD.WOPS_CMD_DELETE).Construct().ProcessRequest(noFile, out errors);
+            Assert.Empty(errors);
+            new WidgetAppInfoValidationConstructor(E_WOPS_CMD.WOPS_CMD_DELETE).Construct().ProcessRequest(shortId, out errors);
+            Assert.Single(errors);
+        }
+
+        [Fact]
+        public void Backup_AndRestore_MoveThePrinterDataBetweenPrinters()
+        {
+            StandIn.Settings();
+            string folder = StandIn.Temp();
+            string backup = Path.Combine(folder, "BackupData.data");
+            IClonerDownloader downloader = new DownloadFactory().CreateBackupDownloader();
+            using (StandIn.Printer("127.0.0.25", "Printer-A", "--id admin --passcode 1234"))
+            {
+                using (StandIn.Printer("127.0.0.26", "Printer-B"))
+                {
+                    Assert.Equal(DownloadResult.Successfully, downloader.DownloadFile("http://127.0.0.25/data/data0006.bin", folder, "A.bin", "admin", "1234", ServerType.Printer, TimeoutType.BackupTimeout));
+                    File.WriteAllBytes(backup, new RESTORE_CMD_FILE(Path.Combine(folder, "A.bin")).ToByteArray());
+                    Assert.Equal(1, NativeMethods.Printer_SendData_ViaPort9100("127.0.0.26", backup));
+
+                    Assert.Equal(DownloadResult.Successfully, downloader.DownloadFile("http://127.0.0.26/data/data0006.bin", folder, "B.bin", null, null, ServerType.Printer, TimeoutType.BackupTimeout));
+                    Assert.Contains("Name=Printer-A", File.ReadAllText(Path.Combine(folder, "B.bin")));
+                    Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "A.bin")), File.ReadAllBytes(Path.Combine(folder, "B.bin")));
+                }
+                Assert.Equal(0, NativeMethods.Printer_SendData_ViaPort9100("127.0.0.26", backup));
+            }
+        }
+
+        [Fact]
+        public void GetFWServer_ReadsTheFirmwareOfTheModel()
+        {
+            StandIn.Settings();
+            PrinterData.gPrinterList = new List<PRINT_SETTING> { new PRINT_SETTING { sysOID = "1.3.6.1.4.1.2699.1.2" } };
+            using (StandIn.Repository())
+            {
+                GetFWServer.GetFirmwareServer(0);
+            }
+            Assert.Equal("1.1.0", GetFWServer.fwObject.FWVersion);
+            Assert.Equal("http://127.0.0.1:8000/firmware/Torritix2665dnf_ESS110.exe", GetFWServer.fwObject.Http + GetFWServer.fwObject.File);
+        }
+    }
+}

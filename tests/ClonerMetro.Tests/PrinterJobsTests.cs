@@ -36,6 +36,7 @@ namespace ClonerMetro.Tests
                 {
                     { catalogue.Single(t => t.ID == "WEATHER1").WidgetAppInfo.WidgetAppInfo, E_WOPS_CMD.WOPS_CMD_INSTALL },
                     { catalogue.Single(t => t.ID == "COPYCNTR").WidgetAppInfo.WidgetAppInfo, E_WOPS_CMD.WOPS_CMD_DELETE },
+                    { new WidgetAppInfo { ID = "MISSING1", Version = new Version { Major = "1", Minor = "0", Revision = "0" }, Framework = new Framework { Major = "1", Minor = "0", Revision = "0" }, Widget_URL = "http://127.0.0.1:8000/widgets/MISSING1.wgt" }, E_WOPS_CMD.WOPS_CMD_INSTALL },
                 };
                 CreateInstallUninstallUpdateCommandFile creator = new CreateInstallUninstallUpdateCommandFile();
                 creator.SetSuccessor(new SendWidgetToPrinter());

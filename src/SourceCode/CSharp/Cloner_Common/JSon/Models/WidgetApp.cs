@@ -200,7 +200,7 @@ namespace ClonerMetro.Common.JSon
                         string folderPathModule = System.IO.Path.Combine(folderPath, ID);
                         string fileName = ID + fileType;
 
-                        widget_LocalPath = AppSetting.gsWidgetsFolderEmpty;
+                        widget_LocalPath = string.Empty;
 
                         ClonerMetro.Common.Downloader.IClonerDownloader downloader = new ClonerMetro.Common.Downloader.DownloadFactory().CreateDownloader();
                         if (downloader != null)

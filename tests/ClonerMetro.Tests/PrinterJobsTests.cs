@@ -27,6 +27,8 @@ namespace ClonerMetro.Tests
         public void InstallAndUninstall_AreSentToThePrinter_AndReadBack()
         {
             StandIn.Settings();
+            Directory.CreateDirectory(Path.GetDirectoryName(AppSetting.gsWidgetsFolderEmpty));
+            File.WriteAllText(AppSetting.gsWidgetsFolderEmpty, "icon");
             PRINT_SETTING printer = new PRINT_SETTING { ipv4Address = "127.0.0.27", macAddress = "001122334427", sysOID = "1.3.6.1.4.1.2699.1.2" };
             using (StandIn.Repository())
             using (StandIn.Printer("127.0.0.27", "Printer-A", "--widget COPYCNTR,1.0.0,1.0.0"))

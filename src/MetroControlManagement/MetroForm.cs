@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -11,26 +10,15 @@ namespace ClonerMetro.MetroControlManagement.Forms
 
     public class MetroForm : Form
     {
-        private bool displayHeader;
         private bool resizable = true;
 
         public MetroForm()
         {
-            SetStyle(ControlStyles.ResizeRedraw, true);
             this.BackColor = Color.White;
             this.FormBorderStyle = FormBorderStyle.Sizable;
-            this.ShadowType = ShadowType.None;
         }
 
-        public bool DisplayHeader
-        {
-            get { return displayHeader; }
-            set
-            {
-                displayHeader = value;
-                Invalidate();
-            }
-        }
+        public bool DisplayHeader { get; set; }
 
         public bool Resizable
         {
@@ -43,29 +31,5 @@ namespace ClonerMetro.MetroControlManagement.Forms
         }
 
         public ShadowType ShadowType { get; set; }
-
-        protected override void OnTextChanged(EventArgs e)
-        {
-            base.OnTextChanged(e);
-            if (displayHeader)
-            {
-                Invalidate();
-            }
-        }
-
-        protected override void OnPaint(PaintEventArgs e)
-        {
-            base.OnPaint(e);
-            if (!displayHeader || string.IsNullOrEmpty(this.Text))
-            {
-                return;
-            }
-
-            using (Font headerFont = new Font(this.Font.FontFamily, 24F))
-            {
-                Rectangle headerBounds = new Rectangle(20, 20, Math.Max(0, this.ClientSize.Width - 40), 40);
-                TextRenderer.DrawText(e.Graphics, this.Text, headerFont, headerBounds, this.ForeColor, TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
-            }
-        }
     }
 }

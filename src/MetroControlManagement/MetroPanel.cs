@@ -15,14 +15,10 @@ namespace ClonerMetro.MetroControlManagement.Controls
         private int borderSize = 1;
         private bool horizontalScrollbarVisible = true;
         private bool horizontalScrollbarBarColor = true;
-        private bool horizontalScrollbarHighlightOnWheel;
         private int horizontalScrollbarSize = 10;
         private bool verticalScrollbarVisible = true;
         private bool verticalScrollbarBarColor = true;
-        private bool verticalScrollbarHighlightOnWheel;
         private int verticalScrollbarSize = 10;
-        private MetroColorStyle style = MetroColorStyle.Blue;
-        private MetroThemeStyle theme = MetroThemeStyle.Light;
         private Point scrollPosition = Point.Empty;
         private bool updatingScrollbars;
 
@@ -55,7 +51,7 @@ namespace ClonerMetro.MetroControlManagement.Controls
 
         public override Color BackColor
         {
-            get { return customBackground ? base.BackColor : GetThemeBackColor(theme); }
+            get { return customBackground ? base.BackColor : Color.White; }
             set { base.BackColor = value; }
         }
 
@@ -120,15 +116,7 @@ namespace ClonerMetro.MetroControlManagement.Controls
             }
         }
 
-        public bool HorizontalScrollbarHighlightOnWheel
-        {
-            get { return horizontalScrollbarHighlightOnWheel; }
-            set
-            {
-                horizontalScrollbarHighlightOnWheel = value;
-                UpdateScrollbars();
-            }
-        }
+        public bool HorizontalScrollbarHighlightOnWheel { get; set; }
 
         public int HorizontalScrollbarSize
         {
@@ -160,15 +148,7 @@ namespace ClonerMetro.MetroControlManagement.Controls
             }
         }
 
-        public bool VerticalScrollbarHighlightOnWheel
-        {
-            get { return verticalScrollbarHighlightOnWheel; }
-            set
-            {
-                verticalScrollbarHighlightOnWheel = value;
-                UpdateScrollbars();
-            }
-        }
+        public bool VerticalScrollbarHighlightOnWheel { get; set; }
 
         public int VerticalScrollbarSize
         {
@@ -180,27 +160,9 @@ namespace ClonerMetro.MetroControlManagement.Controls
             }
         }
 
-        public MetroColorStyle Style
-        {
-            get { return style; }
-            set
-            {
-                style = value;
-                UpdateScrollbars();
-            }
-        }
+        public MetroColorStyle Style { get; set; }
 
-        public MetroThemeStyle Theme
-        {
-            get { return theme; }
-            set
-            {
-                theme = value;
-                OnBackColorChanged(EventArgs.Empty);
-                UpdateScrollbars();
-                Invalidate();
-            }
-        }
+        public MetroThemeStyle Theme { get; set; }
 
         public MetroStyleManager StyleManager { get; set; }
 
@@ -267,26 +229,6 @@ namespace ClonerMetro.MetroControlManagement.Controls
                 }
             }
             base.Dispose(disposing);
-        }
-
-        private static Color GetThemeBackColor(MetroThemeStyle theme)
-        {
-            return Color.White;
-        }
-
-        private static Color GetThemeTrackColor(MetroThemeStyle theme)
-        {
-            return Color.FromArgb(234, 234, 234);
-        }
-
-        private static Color GetThemeThumbColor(MetroThemeStyle theme)
-        {
-            return Color.FromArgb(204, 204, 204);
-        }
-
-        private static Color GetStyleColor(MetroColorStyle style)
-        {
-            return Color.FromArgb(0, 174, 219);
         }
 
         private bool IsScrollbar(Control control)
@@ -397,10 +339,10 @@ namespace ClonerMetro.MetroControlManagement.Controls
 
                 SetScrollbar(verticalScrollbar, showVertical,
                     new Rectangle(client.Width - verticalScrollbarSize, 0, verticalScrollbarSize, viewHeight),
-                    content.Height, viewHeight, position.Y, verticalScrollbarBarColor, verticalScrollbarHighlightOnWheel);
+                    content.Height, viewHeight, position.Y, verticalScrollbarBarColor);
                 SetScrollbar(horizontalScrollbar, showHorizontal,
                     new Rectangle(0, client.Height - horizontalScrollbarSize, viewWidth, horizontalScrollbarSize),
-                    content.Width, viewWidth, position.X, horizontalScrollbarBarColor, horizontalScrollbarHighlightOnWheel);
+                    content.Width, viewWidth, position.X, horizontalScrollbarBarColor);
             }
             finally
             {
@@ -408,7 +350,7 @@ namespace ClonerMetro.MetroControlManagement.Controls
             }
         }
 
-        private void SetScrollbar(MetroScrollBar scrollbar, bool show, Rectangle bounds, int content, int view, int value, bool barColor, bool highlightOnWheel)
+        private void SetScrollbar(MetroScrollBar scrollbar, bool show, Rectangle bounds, int content, int view, int value, bool barColor)
         {
             if (!Controls.Contains(scrollbar))
             {
@@ -419,9 +361,7 @@ namespace ClonerMetro.MetroControlManagement.Controls
                 Controls.Add(scrollbar);
             }
 
-            scrollbar.BackColor = GetThemeTrackColor(theme);
-            scrollbar.ThumbColor = barColor ? GetStyleColor(style) : GetThemeThumbColor(theme);
-            scrollbar.HighlightOnWheel = highlightOnWheel;
+            scrollbar.ThumbColor = barColor ? Color.FromArgb(0, 174, 219) : Color.FromArgb(204, 204, 204);
             scrollbar.Bounds = bounds;
             scrollbar.Maximum = content;
             scrollbar.LargeChange = view;

@@ -47,7 +47,7 @@ static int same(const char *s, const char *e, const char *str)
 
 /* Where a section and a key sit in an INI text (offsets, -1 when absent). */
 struct hit {
-    long sec, sec_stop, sec_last; /* header start, next header start, end of last non-blank line */
+    long sec, sec_last;           /* header start, end of last non-blank line */
     long key, key_end;            /* key line start, and end including its line break */
     const char *val, *val_end;
 };
@@ -91,7 +91,6 @@ static void scan(const char *buf, long len, const char *section, const char *key
         }
         pos = next;
     }
-    h->sec_stop = pos;
 }
 
 int GetPrivateProfileString(const char *section, const char *key, const char *def,
@@ -127,34 +126,27 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
     struct hit h;
     FILE *f;
     int ok;
-    if (!section || !file || !*file) return 0;
+    if (!section || !key || !value || !file || !*file) return 0;
     buf = read_file(file, &len);
     if (!buf) buf = calloc(1, 1), len = 0;
     if (!buf) return 0;
     eol = strchr(buf, '\n') && !strstr(buf, "\r\n") ? "\n" : "\r\n";
     scan(buf, len, section, key, &h);
     cut = resume = len;
-    if (!key) {                              /* delete the section */
-        if (h.sec >= 0) cut = h.sec, resume = h.sec_stop;
-    } else if (!value) {                     /* delete the key */
-        if (h.key >= 0) cut = h.key, resume = h.key_end;
-    } else {
-        add = malloc(strlen(section) + strlen(key) + strlen(value) + 16);
-        if (!add) { free(buf); return 0; }
-        if (h.key >= 0) cut = h.key, resume = h.key_end;
-        else if (h.sec >= 0) cut = resume = h.sec_last;
-        if (h.sec >= 0)
-            sprintf(add, "%s=%s%s", key, value, eol);
-        else
-            sprintf(add, "[%s]%s%s=%s%s", section, eol, key, value, eol);
-    }
-    if (cut == len && resume == len && !add) { free(buf); return 1; } /* nothing to change */
+    add = malloc(strlen(section) + strlen(key) + strlen(value) + 16);
+    if (!add) { free(buf); return 0; }
+    if (h.key >= 0) cut = h.key, resume = h.key_end;
+    else if (h.sec >= 0) cut = resume = h.sec_last;
+    if (h.sec >= 0)
+        sprintf(add, "%s=%s%s", key, value, eol);
+    else
+        sprintf(add, "[%s]%s%s=%s%s", section, eol, key, value, eol);
     f = open_path(file, "wb");
     ok = f != NULL;
     if (f) {
         fwrite(buf, 1, cut, f);
-        if (add && cut > 0 && buf[cut - 1] != '\n') fputs(eol, f);
-        if (add) fputs(add, f);
+        if (cut > 0 && buf[cut - 1] != '\n') fputs(eol, f);
+        fputs(add, f);
         fwrite(buf + resume, 1, len - resume, f);
         ok = fclose(f) == 0;
     }

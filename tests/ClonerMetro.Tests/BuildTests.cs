@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using ClonerMetro.Common.CommandFile;
+using ClonerMetro.Common.Logger.TraceLog;
 using Xunit;
 
 namespace ClonerMetro.Tests
@@ -90,6 +91,27 @@ namespace ClonerMetro.Tests
             Assert.Equal(CheckSum.CalculateCheckSum(wops), checkSumWops);
             Assert.Equal(CheckSum.CalculateCheckSum(file.Skip(header).Take(60).ToArray()), checkSumHeader);
             Assert.Equal(header + 64 + sizeWops + uel.Length, file.Length);
+        }
+
+        [Fact]
+        public void Log_StampsEachLine_AndRollsOverIntoNumberedBackups()
+        {
+            string path = Path.Combine(StandIn.Temp(), "Cloner.log");
+            using (FileStreamWithBackup stream = new FileStreamWithBackup(path, 1, 2, FileMode.Append))
+            using (TextWriterTraceListenerWithTime listener = new TextWriterTraceListenerWithTime(stream))
+            {
+                listener.WriteLine("first");
+                listener.Flush();
+                byte[] block = new byte[700 * 1024];
+                for (int i = 0; i < 3; i++)
+                {
+                    stream.Write(block, 0, block.Length);
+                }
+            }
+            Assert.Matches(@"^\d{4}/\d\d/\d\d \d\d:\d\d:\d\d\.\d{3} first", File.ReadAllText(path + ".2"));
+            Assert.Equal(700 * 1024, new FileInfo(path + ".1").Length);
+            Assert.Equal(700 * 1024, new FileInfo(path).Length);
+            Assert.False(File.Exists(path + ".3"));
         }
 
         private static int BigEndian(byte[] b, int i)

@@ -27,18 +27,7 @@ namespace ClonerMetro.Common.Logger.TraceLog
         {
             lock (this)
             {
-                if (CanSplitData)
-                {
-                    while (stream.Length + count > maxFileSize)
-                    {
-                        int part = (int)Math.Max(0, maxFileSize - stream.Length);
-                        stream.Write(buffer, offset, part);
-                        offset += part;
-                        count -= part;
-                        Backup();
-                    }
-                }
-                else if (stream.Length > 0 && stream.Length + count > maxFileSize)
+                if (stream.Length > 0 && stream.Length + count > maxFileSize)
                 {
                     Backup();
                 }

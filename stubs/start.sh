@@ -3,7 +3,7 @@
 # Printers: 127.0.0.2 and 127.0.0.3 of the supported model, 127.0.0.4 of a model the settings do not list.
 set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
-[ -f "$ROOT/src/bin/Debug/net48/ClonerMetro.exe" ] || dotnet build "$ROOT/ClonerMetro.sln"
+[ -f "$ROOT/src/bin/Debug/net48/ClonerMetro.exe" ] && [ -f "$ROOT/stubs/firmware/bin/Debug/net48/FirmwarePackage.exe" ] || dotnet build "$ROOT/ClonerMetro.sln"
 
 REPO=$(mktemp -d)
 cp -r "$ROOT/stubs/repository/." "$REPO/"

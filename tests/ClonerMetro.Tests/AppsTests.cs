@@ -1,7 +1,9 @@
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using ClonerMetro.AutoUpdate;
 using ClonerMetro.Common.JSon;
+using ClonerMetro.WidgetCatalog;
 using ClonerMetro.WidgetManagement;
 using Xunit;
 
@@ -45,6 +47,22 @@ namespace ClonerMetro.Tests
                 Assert.EndsWith("ClonerMetroUpdate.txt", CheckNewVersion.GetVersionUpdate().ClonerVersion.FilesNeedToUpdate.Single().File_URL);
                 AppSetting.gAppSetting.clonerCurrentVersion = "1.0.1.0";
                 Assert.False(CheckNewVersion.IsNeedToUpdate());
+            }
+        }
+
+        [Fact]
+        public void DlgAppOverView_ShowsTheWidgetsLongDescriptionVersionAndCopyright()
+        {
+            StandIn.Settings();
+            using (StandIn.Repository())
+            using (DlgAppOverView dialog = new DlgAppOverView())
+            {
+                NewCatalogue();
+                dialog.SetWidgetId("SCANMAIL");
+                string[] texts = dialog.Controls.OfType<Label>().Select(t => t.Text).ToArray();
+                Assert.Contains("Scans a document and sends it as an e-mail attachment.", texts);
+                Assert.Contains("1.2.0", texts);
+                Assert.Contains("(c) Torritix stand-in", texts);
             }
         }
     }

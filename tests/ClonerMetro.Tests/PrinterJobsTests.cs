@@ -2,11 +2,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using ClonerMetro.Common;
 using ClonerMetro.Common.CommandFile;
 using ClonerMetro.Common.Downloader;
 using ClonerMetro.Common.JSon;
 using ClonerMetro.Common.Validation.ValidationConstructor;
+using ClonerMetro.PrinterManagement;
 using ClonerMetro.WidgetInstallUninstallUpdate;
 using ClonerMetro.WidgetManagement;
 using Xunit;
@@ -102,16 +105,38 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
-        public void GetFWServer_ReadsTheFirmwareOfTheModel()
+        public void UpdateFirmware_RunsTheRepositorysPackage_AndThePrinterReportsItsVersion()
         {
             StandIn.Settings();
+            string repository = StandIn.Temp();
+            foreach (string file in Directory.GetFiles(StandIn.Root + "/stubs/repository", "*", SearchOption.AllDirectories))
+            {
+                string target = repository + file.Substring(StandIn.Root.Length + "/stubs/repository".Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            File.Copy(StandIn.Root + "/stubs/firmware/bin/Debug/net48/FirmwarePackage.exe", repository + "/firmware/Torritix2665dnf_ESS110.exe");
             PrinterData.gPrinterList = new List<PRINT_SETTING> { new PRINT_SETTING { sysOID = "1.3.6.1.4.1.2699.1.2" } };
-            using (StandIn.Repository())
+            using (StandIn.Repository(repository))
+            using (StandIn.Printer("127.0.0.29", "Printer-A"))
             {
                 GetFWServer.GetFirmwareServer(0);
+                Assert.Equal("1.1.0", GetFWServer.fwObject.FWVersion);
+
+                UpdateFirmware.filePath = AppSetting.gsTempAppDataFolder + "\\" + GetFWServer.fwObject.File;
+                UpdateFirmware.ip = "127.0.0.29";
+                UpdateFirmware.ExtractFirmware();
+                Assert.Equal(APP_ERROR.APP_NO_ERROR, UpdateFirmware.getFirmware_result);
+
+                StringBuilder mac = new StringBuilder(3100), oid = new StringBuilder(3100), descr = new StringBuilder(3100), name = new StringBuilder(3100);
+                StringBuilder location = new StringBuilder(3100), hrDescr = new StringBuilder(3100);
+                for (int i = 0; i < 100 && !descr.ToString().Contains("ESS 1.1.0"); i++)
+                {
+                    Thread.Sleep(100);
+                    NativeMethods.Printer_GetInfo_From_Address("127.0.0.29", "public", mac, oid, descr, name, location, hrDescr, null);
+                }
+                Assert.Equal("Torritix 2665dnf; Net 95.21, ESS 1.1.0, EC 2.1", descr.ToString());
             }
-            Assert.Equal("1.1.0", GetFWServer.fwObject.FWVersion);
-            Assert.Equal("http://127.0.0.1:8000/firmware/Torritix2665dnf_ESS110.exe", GetFWServer.fwObject.Http + GetFWServer.fwObject.File);
         }
     }
 }

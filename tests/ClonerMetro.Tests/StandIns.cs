@@ -39,9 +39,9 @@ namespace ClonerMetro.Tests
                 + "--descr \"Torritix 2665dnf; Net 95.21, ESS 1.0.0, EC 2.1\" --hrdescr \"Torritix 2665dnf; ESS 1.0.0\" --framework 1.0.0 --state {3} {4}", Root, address, name, state, extra), address, 9100);
         }
 
-        public static StandIn Repository()
+        public static StandIn Repository(string directory = null)
         {
-            return new StandIn(string.Format("-m http.server --bind 127.0.0.1 8000 --directory {0}/stubs/repository", Root), "127.0.0.1", 8000);
+            return new StandIn(string.Format("-m http.server --bind 127.0.0.1 8000 --directory {0}", directory ?? Root + "/stubs/repository"), "127.0.0.1", 8000);
         }
 
         public static string Temp()

@@ -52,6 +52,7 @@ namespace ClonerMetro
                     item.status = AddStatus.ALREADY_ADDED;
                     gPrinterList.Add(item);
                 }
+                File.Delete(gPrinterSettingFile);
             }
         }
 
@@ -105,6 +106,7 @@ namespace ClonerMetro
                 }
                 File.WriteAllText(gPrinterSettingFile, sb.ToString());
                 NativeMethods.DecodeXMLFile(gPrinterSettingFile, gPrinterSettingFileEncode);
+                File.Delete(gPrinterSettingFile);
                 return true;
             }
             catch (Exception ex)

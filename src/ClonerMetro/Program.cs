@@ -66,6 +66,7 @@ namespace ClonerMetro
             Control.CheckForIllegalCrossThreadCalls = false;
             MainForm _mainForm = new MainForm();
             Application.Run(_mainForm);
+            GC.KeepAlive(mutex);
         }
     }
 }

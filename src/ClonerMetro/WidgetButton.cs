@@ -89,7 +89,11 @@ namespace ClonerMetro
             if (wgItem.ID != null)
             {
                 this.id = wgItem.ID;
-                picBox.Image = Image.FromFile(wgItem.Icon_LocalPath);
+                if (picBox.Image != null)
+                {
+                    picBox.Image.Dispose();
+                }
+                picBox.Image = Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(wgItem.Icon_LocalPath)));
                 picBox.SizeMode = PictureBoxSizeMode.StretchImage;
                 wgItem.Lang = CurrentLanguage();
                 lb_AppName.Text = wgItem.TextName;

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using ClonerMetro.AutoUpdate;
@@ -32,6 +36,7 @@ namespace ClonerMetro.Tests
                 Assert.Equal("Copy Counter", copyCounter.TextName);
                 copyCounter.Lang = "fr";
                 Assert.Equal("Compteur de copies", copyCounter.TextName);
+                Assert.Equal(SecurityProtocolType.Tls12, ServicePointManager.SecurityProtocol);
             }
             Assert.Equal(5, NewCatalogue().ListWidgetCatalogInfo.Count);
         }
@@ -48,6 +53,44 @@ namespace ClonerMetro.Tests
                 AppSetting.gAppSetting.clonerCurrentVersion = "1.0.1.0";
                 Assert.False(CheckNewVersion.IsNeedToUpdate());
             }
+        }
+
+        [Fact]
+        public void AutoUpdate_ReportsAFailedDownload_AndDoesNotOfferToInstall()
+        {
+            StandIn.Settings();
+            StandIn.Texts();
+            string downloaded = Path.Combine(AppSetting.gsAppDataFolder, AppSetting.gsNewVersionFilesFolderName);
+            if (Directory.Exists(downloaded))
+            {
+                Directory.Delete(downloaded, true);
+            }
+            string repository = StandIn.Temp();
+            foreach (string file in new[] { "PrinterList.xml", "Common.xml" })
+            {
+                File.Copy(StandIn.Root + "/stubs/repository/" + file, Path.Combine(repository, file));
+            }
+            AppSetting.gAppSetting.clonerCurrentVersion = "1.0.0.0";
+
+            // OK to the update offer, then Cancel to whatever comes next
+            List<string> shown = new List<string>();
+            using (StandIn.Repository(repository))
+            using (Form parent = new Form())
+            using (Timer answer = new Timer { Interval = 100 })
+            {
+                answer.Tick += (s, e) =>
+                {
+                    foreach (DlgMessageBox box in Application.OpenForms.OfType<DlgMessageBox>().Where(t => t.DialogResult == DialogResult.None).ToList())
+                    {
+                        shown.Add(box.Controls["lblText"].Text);
+                        box.DialogResult = shown.Count == 1 ? DialogResult.OK : DialogResult.Cancel;
+                    }
+                };
+                answer.Start();
+                AutoUpdateHelper.ProcessUpdate(parent);
+            }
+            Assert.Equal(2, shown.Count);
+            Assert.Equal(string.Format(Localize.GetLocalize("MSG_ERR_AUTO_UPDATE"), AppSetting.gAppSetting.printerName), shown[1]);
         }
 
         [Fact]

@@ -1,9 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
+using ClonerMetro.Common;
 using ClonerMetro.Common.CommandFile;
+using ClonerMetro.Common.Downloader;
 using ClonerMetro.Common.Logger.TraceLog;
 using Xunit;
 
@@ -43,9 +44,10 @@ namespace ClonerMetro.Tests
             printer.sysName = "Printer-B";
             Assert.True(PrinterData.Replace(printer, 0));
             Assert.False(PrinterData.Replace(printer, 1));
-            File.Delete(PrinterData.gPrinterSettingFile);
+            Assert.False(File.Exists(PrinterData.gPrinterSettingFile));
 
             PrinterData.InitSetting();
+            Assert.False(File.Exists(PrinterData.gPrinterSettingFile));
             Assert.Single(PrinterData.gPrinterList);
             Assert.Equal("Printer-B", PrinterData.gPrinterList[0].sysName);
             Assert.Equal("1234", PrinterData.gPrinterList[0].cert_pass);
@@ -58,9 +60,17 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void IocContainer_ResolvesTheRegisteredType()
+        {
+            IocContainer container = new IocContainer();
+            container.Register<IClonerDownloader, ChangeSpecWebClientDownloader>();
+            Assert.IsType<ChangeSpecWebClientDownloader>(container.Resolve<IClonerDownloader>());
+        }
+
+        [Fact]
         public void Localize_GivesTheEnglishText_AndEmptyForAnUnknownKey()
         {
-            typeof(Localize).GetField("_LOCALIZE_FILE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cloner.xml"));
+            StandIn.Texts();
             Assert.Equal("OK", Localize.GetLocalize("IDS_OK"));
             Assert.Equal(string.Empty, Localize.GetLocalize("NO_SUCH_KEY"));
         }

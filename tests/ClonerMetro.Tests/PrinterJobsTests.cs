@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using ClonerMetro.Common;
@@ -9,6 +11,7 @@ using ClonerMetro.Common.CommandFile;
 using ClonerMetro.Common.Downloader;
 using ClonerMetro.Common.JSon;
 using ClonerMetro.Common.Validation.ValidationConstructor;
+using ClonerMetro.PrinterListControl;
 using ClonerMetro.PrinterManagement;
 using ClonerMetro.WidgetInstallUninstallUpdate;
 using ClonerMetro.WidgetManagement;
@@ -24,6 +27,21 @@ namespace ClonerMetro.Tests
             string output = parser.StandardOutput.ReadToEnd().Trim();
             parser.WaitForExit();
             return output;
+        }
+
+        private static object CallMainForm(string method, params object[] arguments)
+        {
+            return typeof(MainForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, arguments);
+        }
+
+        private static object MainFormField(string field, object value = null)
+        {
+            FieldInfo info = typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Static);
+            if (value != null)
+            {
+                info.SetValue(null, value);
+            }
+            return info.GetValue(null);
         }
 
         [Fact]
@@ -55,6 +73,13 @@ namespace ClonerMetro.Tests
                 Assert.Equal("COPYCNTR", after.PrinterBeforeInstallUninstallUpdateWidget.currentPrinterInfo.Widget.Single().ID);
                 Assert.Equal("WEATHER1", after.PrinterAfterInstallUninstallUpdateWidget.currentPrinterInfo.Widget.Single().ID);
                 Assert.True(after.PrinterAfterInstallUninstallUpdateWidget.timeUpdate > printer.timeUpdate);
+
+                // Uninstall from the widget list that the printer gives when there is no catalogue
+                MainFormField("wgMode", WIDGET_MODE.WIDGET_PRINTER);
+                MainFormField("listWidgetWithButton", new List<WidgetManagementButton> { new WidgetManagementButton { PRWGItem = after.PrinterAfterInstallUninstallUpdateWidget.currentPrinterInfo.Widget.Single(), cmdAction = DISPLAY_BUTTON.BUTTON_UNINSTALL } });
+                creator = new CreateInstallUninstallUpdateCommandFile();
+                Assert.True(creator.ProcessRequest((PRINT_SETTING)CallMainForm("getListCommand", printer)));
+                Assert.Equal("DELETE WEATHER1", Parse(creator.Printer.operationCommandFilePath));
             }
         }
 
@@ -90,17 +115,27 @@ namespace ClonerMetro.Tests
             IClonerDownloader downloader = new DownloadFactory().CreateBackupDownloader();
             using (StandIn.Printer("127.0.0.25", "Printer-A", "--id admin --passcode 1234"))
             {
-                using (StandIn.Printer("127.0.0.26", "Printer-B"))
+                using (StandIn.Printer("127.0.0.250", "Printer-B"))
                 {
                     Assert.Equal(DownloadResult.Successfully, downloader.DownloadFile("http://127.0.0.25/data/data0006.bin", folder, "A.bin", "admin", "1234", ServerType.Printer, TimeoutType.BackupTimeout));
+                    Assert.Equal(SecurityProtocolType.Tls12, ServicePointManager.SecurityProtocol);
                     File.WriteAllBytes(backup, new RESTORE_CMD_FILE(Path.Combine(folder, "A.bin")).ToByteArray());
-                    Assert.Equal(1, NativeMethods.Printer_SendData_ViaPort9100("127.0.0.26", backup));
+                    Assert.Equal(1, NativeMethods.Printer_SendData_ViaPort9100("127.0.0.250", backup));
 
-                    Assert.Equal(DownloadResult.Successfully, downloader.DownloadFile("http://127.0.0.26/data/data0006.bin", folder, "B.bin", null, null, ServerType.Printer, TimeoutType.BackupTimeout));
+                    Assert.Equal(DownloadResult.Successfully, downloader.DownloadFile("http://127.0.0.250/data/data0006.bin", folder, "B.bin", null, null, ServerType.Printer, TimeoutType.BackupTimeout));
                     Assert.Contains("Name=Printer-A", File.ReadAllText(Path.Combine(folder, "B.bin")));
                     Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "A.bin")), File.ReadAllBytes(Path.Combine(folder, "B.bin")));
                 }
-                Assert.Equal(0, NativeMethods.Printer_SendData_ViaPort9100("127.0.0.26", backup));
+                Assert.Equal(0, NativeMethods.Printer_SendData_ViaPort9100("127.0.0.250", backup));
+
+                // a failed restore, then one that works, as the restore thread reports them
+                CallMainForm("Thread_copyRrestoreAction", folder, "127.0.0.250", "BackupData.data");
+                Assert.Equal(APP_ERROR.APP_ERR_OTHER, MainFormField("gThreadCopyRestore_result"));
+                CallMainForm("Thread_copyRrestoreAction", folder, "127.0.0.25", "BackupData.data");
+                Assert.Equal(APP_ERROR.APP_NO_ERROR, MainFormField("gThreadCopyRestore_result"));
+
+                // A's saved ID and passcode are found by its own address, not by 127.0.0.250's
+                Assert.Equal(DownloadResult.Successfully, downloader.DownloadFile("http://127.0.0.25/data/data0006.bin", folder, "A.bin", null, null, ServerType.Printer, TimeoutType.BackupTimeout));
             }
         }
 

@@ -1,7 +1,16 @@
 using System;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
+using ClonerMetro.Common.CommandFile;
+using ClonerMetro.Common.JSon;
+using ClonerMetro.MetroControlManagement;
+using ClonerMetro.PrinterListControl;
 using ClonerMetro.PrinterManagement;
 using Xunit;
 
@@ -71,5 +80,53 @@ namespace ClonerMetro.Tests
         {
             Assert.Equal(expected, ExtractFWFromInfoMIB.GetFWFromInfoMIB(sysDescr, hrDeviceDescr));
         }
-    }
+    
+        [Theory]
+        [InlineData("2.0.0", "1.5.0", true)]
+        [InlineData("1.0.0", "1.1.0", false)]
+        public void WidgetFramework_IsSupportedByANewerPrinterFramework(string printer, string widget, bool expected)
+        {
+            string[] p = printer.Split('.'), w = widget.Split('.');
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            GC.SuppressFinalize(form);
+            object supported = typeof(MainForm).GetMethod("compareWidgetFrameWork", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[]
+            {
+                new WidgetAppInfo { Framework = new Framework { Major = w[0], Minor = w[1], Revision = w[2] } },
+                new PrinterInfo { DevicesInfo = new DevicesInfo { Framework = new Framework { Major = p[0], Minor = p[1], Revision = p[2] } } }
+            });
+            Assert.Equal(expected, supported);
+        }
+
+        [Fact]
+        public void CheckboxMetro_DrawsTheCheckMarkInsideItsCenteredBox()
+        {
+            using (CheckboxMetro box = new CheckboxMetro { Checked = true, Size = new Size(100, 40) })
+            using (Bitmap bitmap = new Bitmap(100, 40))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                typeof(CheckboxMetro).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new PaintEventArgs(graphics, new Rectangle(0, 0, 100, 40)) });
+                int[] rows = Enumerable.Range(0, 40).Where(y => Enumerable.Range(0, 16).Any(x => bitmap.GetPixel(x, y).ToArgb() == Color.FromArgb(42, 172, 233).ToArgb())).ToArray();
+                Assert.NotEmpty(rows);
+                Assert.InRange(rows.Min(), 40 / 2 - 7, 40 / 2 + 8);
+                Assert.InRange(rows.Max(), 40 / 2 - 7, 40 / 2 + 8);
+            }
+        }
+
+        [Fact]
+        public void WidgetManagementButton_ReleasesTheIconItShowedBefore()
+        {
+            StandIn.Texts();
+            string icon = Path.Combine(StandIn.Temp(), "icon.png");
+            File.Copy(StandIn.Root + "/stubs/repository/icons/blank.png", icon);
+            using (WidgetManagementButton button = new WidgetManagementButton { widgetMode = WIDGET_MODE.WIDGET_SERVER, SVWGItem = new WidgetAppInfo { ID = "WEATHER1", Icon_LocalPath = icon } })
+            {
+                PictureBox picture = (PictureBox)typeof(WidgetManagementButton).GetField("picBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
+                button.SetScale(1);
+                Image first = picture.Image;
+                button.SetScale(1);
+                Assert.NotSame(first, picture.Image);
+                Assert.Throws<ArgumentException>(() => first.Width);
+            }
+        }
+}
 }

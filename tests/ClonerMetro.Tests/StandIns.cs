@@ -49,6 +49,12 @@ namespace ClonerMetro.Tests
             return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         }
 
+        // The program's texts, read from the Cloner.xml beside the tests
+        public static void Texts()
+        {
+            typeof(Localize).GetField("_LOCALIZE_FILE", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cloner.xml"));
+        }
+
         public static void Settings()
         {
             AppSetting.gAppSettingFileDebug = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppSetting._SETTING_FILE_DEBUG);

@@ -596,6 +596,7 @@ namespace ClonerMetro
             }
             else
             {
+                bNoFWversionInfo = false;
                 System.Diagnostics.Trace.WriteLine("BEGIN RECEIVE FILE INFORMATION FIRMWARE");
                 GetFWServer.GetFirmwareServer(gThreadGetPrinterInfo_Index);
                 System.Diagnostics.Trace.WriteLine("Communicate successful");
@@ -891,7 +892,13 @@ namespace ClonerMetro
                 DeleteFolder(removeDict);
             }
 
-            mergeBinToDataFile(newDirectoryInfo, fw); 
+            if (!mergeBinToDataFile(newDirectoryInfo, fw))
+            {
+                DlgMessageBox.Show(Localize.GetLocalize("MSG_PRINTER_LIST_MSG_BACKUP_UNSUCCESS_GET_DATA"), DlgMessageBox.enumMessageButton.OK, this);
+                DeleteFolder(newDirectoryInfo);
+                hideShowControlsWhileBackup(false);
+                return;
+            }
 
             // Display information
             hideShowControlsWhileBackup(false);
@@ -1567,7 +1574,7 @@ namespace ClonerMetro
             try
             {
                 iret = NativeMethods.Printer_SendData_ViaPort9100(ipAddress, folderBackupData + @"\" + DataFile);
-                if (iret == 0) gThreadCopyRestore_result = APP_ERROR.APP_ERR_OTHER;
+                gThreadCopyRestore_result = (iret == 0) ? APP_ERROR.APP_ERR_OTHER : APP_ERROR.APP_NO_ERROR;
             }
             catch (Exception)
             {
@@ -1848,6 +1855,7 @@ namespace ClonerMetro
                 {
                     FinishUpdate(UPDATE_STATUS.STATUS_NORMAL);
                 }
+                return;
             }
             
             KeyValuePair<PRINT_SETTING, DateTime> value = new KeyValuePair<PRINT_SETTING, DateTime>(gThreadGetPrinterInfo_Data, DateTime.Now);
@@ -1856,6 +1864,7 @@ namespace ClonerMetro
             int.TryParse(AppSetting.gAppSetting.timeWaitActionWidget, out timeInterval);
 
             System.Threading.Thread.Sleep(timeInterval);
+            timeTick_waitRespond = 0;
             this.timer_printerRespondAfterUpdate.Start();
         }
         
@@ -2007,7 +2016,7 @@ namespace ClonerMetro
             {
                 if (wgMode == WIDGET_MODE.WIDGET_PRINTER)
                 {
-                    WidgetAppInfo wg = new WidgetAppInfo();
+                    WidgetAppInfo wg = new WidgetAppInfo { ID = btn.PRWGItem.ID };
                     if (btn.cmdAction == DISPLAY_BUTTON.BUTTON_UNINSTALL)
                     {
                         iprinter.listCommand.Add(wg, ClonerMetro.Common.CommandFile.E_WOPS_CMD.WOPS_CMD_DELETE);
@@ -2244,9 +2253,9 @@ namespace ClonerMetro
                 return false;
             }
 
-            if ((num_MajorP >= num_MajorW)
-                && (num_MinorP >= num_MinorW)
-                && (num_RevisionP >= num_RevisionW))
+            if ((num_MajorP > num_MajorW)
+                || ((num_MajorP == num_MajorW) && (num_MinorP > num_MinorW))
+                || ((num_MajorP == num_MajorW) && (num_MinorP == num_MinorW) && (num_RevisionP >= num_RevisionW)))
             {
                 return true;
             }

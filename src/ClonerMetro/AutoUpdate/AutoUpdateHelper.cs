@@ -31,7 +31,7 @@ namespace ClonerMetro.AutoUpdate
                     downloadUpdateFileThread = new Thread(DownloadUpdateFiles);
                     downloadUpdateFileThread.Start();
                     downloadUpdateFileThread.Join();
-                    if (isDownloadUpdateFileSuccess || Directory.Exists(updatedFileDownloadFolderPath))
+                    if (isDownloadUpdateFileSuccess)
                     {
                         string finishMsg = string.Format(Localize.GetLocalize("MSG_CONF_CLOSE_APP_AUTO_UPDATE"), AppSetting.gAppSetting.printerName);
                         DialogResult result = DlgMessageBox.Show(finishMsg, DlgMessageBox.enumMessageButton.OKDefaultCancel, parrent);
@@ -87,7 +87,7 @@ namespace ClonerMetro.AutoUpdate
             {
                 res = downloader.DownloadFile(fileNeedToDL.File_URL, updatedFileDownloadFolderPath, fileNeedToDL.FileName, null, null,
                                               ClonerMetro.Common.Downloader.ServerType.Repository, TimeoutType.WidgetRepositoryAccessTimeout);
-                if (res != DownloadResult.Successfully)
+                if (res != DownloadResult.Successfully && !File.Exists(Path.Combine(updatedFileDownloadFolderPath, fileNeedToDL.FileName)))
                 {
                     isDownloadUpdateFileSuccess = false;
                     return;

@@ -350,6 +350,7 @@ namespace ClonerMetro
         /// </summary>
         private void Form_Closed(object sender, EventArgs e)
         {
+            Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DisplaySettingsChanged);
             Hook.KBHook.UnhookWindowsHookEx();
             if (backgroundForm != null)
             {

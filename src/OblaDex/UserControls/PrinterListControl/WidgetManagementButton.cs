@@ -147,7 +147,11 @@ namespace ClonerMetro.PrinterListControl
             {
                 id = prWidgetItem.ID;
 
-                System.Drawing.Image image = System.Drawing.Image.FromFile(AppSetting.gsWidgetsFolderEmpty);
+                System.Drawing.Image image = System.Drawing.Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(AppSetting.gsWidgetsFolderEmpty)));
+                if (picBox.Image != null)
+                {
+                    picBox.Image.Dispose();
+                }
                 picBox.Image = image;
                 picBox.SizeMode = PictureBoxSizeMode.StretchImage;
 
@@ -208,7 +212,11 @@ namespace ClonerMetro.PrinterListControl
             {
                 id = svWidgetItem.ID;
 
-                System.Drawing.Image image = System.Drawing.Image.FromFile(svWidgetItem.Icon_LocalPath);
+                System.Drawing.Image image = System.Drawing.Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(svWidgetItem.Icon_LocalPath)));
+                if (picBox.Image != null)
+                {
+                    picBox.Image.Dispose();
+                }
                 picBox.Image = image;
                 picBox.SizeMode = PictureBoxSizeMode.StretchImage;
 

@@ -84,7 +84,7 @@ namespace ClonerMetro.Common.Downloader
                         httpGet.TimeoutType = timeoutType;
 
                         ServicePointManager.ServerCertificateValidationCallback = this.AcceptAllCertifications;
-                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                         WebRequest webRequest = httpGet.ResultHttpWebRequest;
 

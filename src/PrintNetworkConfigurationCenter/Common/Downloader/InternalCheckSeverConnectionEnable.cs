@@ -18,7 +18,7 @@ namespace ClonerMetro.Common.Downloader
             {
 
                 ServicePointManager.ServerCertificateValidationCallback = this.AcceptAllCertifications;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                 GetHttpWebRequest httpGet = new GetHttpWebRequest(url, (ICredentials)null, defaultUserAgent, defaultProxy);
                 httpGet.TimeoutType = timeoutType;
@@ -89,7 +89,7 @@ namespace ClonerMetro.Common.Downloader
                 httpGet.TimeoutType = timeoutType;
 
                 ServicePointManager.ServerCertificateValidationCallback = this.AcceptAllCertifications;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                 ServerConnectionInfo serverInfo = ServersConnected.GetServerConnectionInfo(httpGet.ResultHttpWebRequest.Address.AbsoluteUri, null, null);
 

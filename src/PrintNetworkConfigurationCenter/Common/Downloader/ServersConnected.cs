@@ -153,7 +153,7 @@ namespace ClonerMetro.Common.Downloader
                 }
                 else
                 {
-                    var serverInfoCollection = ServersConnected.ListServerConnected.Where(t => t.Key.Url.Contains(uri.Host)).Select(m => m.Key).ToList();
+                    var serverInfoCollection = ServersConnected.ListServerConnected.Where(t => t.Key.Url == server.Url).Select(m => m.Key).ToList();
 
                     if (serverInfoCollection.Count > 0)
                     {
@@ -207,7 +207,7 @@ namespace ClonerMetro.Common.Downloader
 
                 if (ServersConnected.ListServerConnected.ContainsKey(serverInfo))
                 {
-                    var serverInfoCollection = ServersConnected.ListServerConnected.Where(t => t.Key.Url.Contains(uri.Host)).Select(m => m.Key).ToList();
+                    var serverInfoCollection = ServersConnected.ListServerConnected.Where(t => t.Key.Url == serverInfo.Url).Select(m => m.Key).ToList();
 
                     return serverInfoCollection.SingleOrDefault();
                 }

@@ -36,6 +36,10 @@ namespace ClonerMetro.Common
 
             object methodImplementation;
             var runMethod = resolveTo.GetMethod(string.Empty);
+            if (runMethod == null)
+            {
+                return constructorImplentation;
+            }
             var methodParameters = runMethod.GetParameters();
             methodImplementation = runMethod.Invoke(constructorImplentation, ResolveParameters(methodParameters).ToArray());
             

@@ -51,9 +51,9 @@ namespace ClonerMetro.MetroControlManagement {
                               Color.FromArgb(42, 172, 233);
 
                     using (Pen pen2 = new Pen(penColor, 2f)) {
-                        Point p1 = new Point(2, rc.Height / 2 + 2);
-                        Point p2 = new Point(rc.Width / 2, rc.Height);
-                        Point p3 = new Point(rc.Width - 1, 8);
+                        Point p1 = new Point(2, rc.Y + rc.Height / 2 + 2);
+                        Point p2 = new Point(rc.Width / 2, rc.Y + rc.Height);
+                        Point p3 = new Point(rc.Width - 1, rc.Y + 8);
 
                         e.Graphics.DrawLines(pen2, new Point[] { p1, p2, p3 });
                     }

@@ -80,7 +80,7 @@ namespace ClonerMetro.Tests
         {
             Assert.Equal(expected, ExtractFWFromInfoMIB.GetFWFromInfoMIB(sysDescr, hrDeviceDescr));
         }
-    
+
         [Theory]
         [InlineData("2.0.0", "1.5.0", true)]
         [InlineData("1.0.0", "1.1.0", false)]
@@ -128,5 +128,5 @@ namespace ClonerMetro.Tests
                 Assert.Throws<ArgumentException>(() => first.Width);
             }
         }
-}
+    }
 }

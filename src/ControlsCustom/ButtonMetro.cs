@@ -28,18 +28,18 @@ namespace ClonerMetro.ControlsCustom {
         protected override void OnPaint(PaintEventArgs e) {
             Color foreColor, backColor;
             if (!Enabled && typeButton == TypeButtonEnum.Normal) {
-                backColor = Color.FromArgb(255, 255, 255);
-                foreColor = Color.FromArgb(238, 238, 238);
+                foreColor = Color.FromArgb(255, 255, 255);
+                backColor = Color.FromArgb(238, 238, 238);
             }
             else if (!Enabled && typeButton == TypeButtonEnum.ListBox) {
-                backColor = Color.FromArgb(204, 204, 204);
-                foreColor = Color.FromArgb(255, 255, 255);
+                foreColor = Color.FromArgb(204, 204, 204);
+                backColor = Color.FromArgb(255, 255, 255);
             }
             else {
-                backColor = this.ForeColor;
-                foreColor = this.BackColor;
+                foreColor = this.ForeColor;
+                backColor = this.BackColor;
             }
-            e.Graphics.Clear(foreColor);
+            e.Graphics.Clear(backColor);
 
             Rectangle rc = new Rectangle(this.Padding.Left,
                                         this.Padding.Top,
@@ -49,8 +49,8 @@ namespace ClonerMetro.ControlsCustom {
                                  this.Text,
                                  this.Font,
                                 rc,
-                                backColor,
                                 foreColor,
+                                backColor,
                                 GetTextFormatFlags(TextAlign));
         }
 

@@ -64,7 +64,6 @@ namespace ClonerMetro.ControlsCustom {
 
             switch (textAlign) {
                 case ContentAlignment.TopLeft:
-                    tff = tff;
                     break;
                 case ContentAlignment.TopCenter:
                     tff |= TextFormatFlags.HorizontalCenter;

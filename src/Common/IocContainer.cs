@@ -34,16 +34,13 @@ namespace ClonerMetro.Common
                 constructorImplentation = constructor.Invoke(parameterImpls.ToArray());
             }
 
-            object methodImplementation;
             var runMethod = resolveTo.GetMethod(string.Empty);
             if (runMethod == null)
             {
                 return constructorImplentation;
             }
             var methodParameters = runMethod.GetParameters();
-            methodImplementation = runMethod.Invoke(constructorImplentation, ResolveParameters(methodParameters).ToArray());
-            
-            return methodImplementation;
+            return runMethod.Invoke(constructorImplentation, ResolveParameters(methodParameters).ToArray());
         }
 
         private Type LookUpDependency(Type type)

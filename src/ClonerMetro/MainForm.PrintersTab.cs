@@ -734,7 +734,7 @@ namespace ClonerMetro
                 if ((res == DialogResult.OK) || (res == DialogResult.Yes))
                 {
                     // Update FW
-                    this.ProcessUpdateUpdateFw();
+                    this.ProcessUpdateFw();
                     return;
                 }
                 else
@@ -760,7 +760,7 @@ namespace ClonerMetro
             }
         }
 
-        private void ProcessUpdateUpdateFw()
+        private void ProcessUpdateFw()
         {
             int itemIndex = gThreadGetPrinterInfo_Index;
 
@@ -850,7 +850,7 @@ namespace ClonerMetro
                 }
             }
             RemoveIdPasscode(isRemember);
-            this.ProcessUpdateUpdateFw();
+            this.ProcessUpdateFw();
         }
 
         private void timer_CheckAccessMIB_UpdateFW_Tick(object sender, EventArgs e)
@@ -1568,7 +1568,7 @@ namespace ClonerMetro
         /// <param name="folderBackupData"></param>
         /// <param name="ipAddress"></param>
         /// <param name="DataFile"></param>
-        private static void Thread_copyRrestoreAction(string folderBackupData, string ipAddress, string DataFile)
+        private static void Thread_CopyRestoreAction(string folderBackupData, string ipAddress, string DataFile)
         {
             int iret;
             try
@@ -1686,7 +1686,7 @@ namespace ClonerMetro
                 string folderBackupData = backupTableStore.Rows[itemIndex]["SubDirectoryName"].ToString();
 
                 #region Function for thread delegate
-                gThreadCopyRestore = new Thread(() => { Thread_copyRrestoreAction(folderBackupData, ip, BackupDataFile); });
+                gThreadCopyRestore = new Thread(() => { Thread_CopyRestoreAction(folderBackupData, ip, BackupDataFile); });
                 #endregion
 
                 // Start restore thread

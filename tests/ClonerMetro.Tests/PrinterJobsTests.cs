@@ -129,9 +129,9 @@ namespace ClonerMetro.Tests
                 Assert.Equal(0, NativeMethods.Printer_SendData_ViaPort9100("127.0.0.250", backup));
 
                 // a failed restore, then one that works, as the restore thread reports them
-                CallMainForm("Thread_copyRrestoreAction", folder, "127.0.0.250", "BackupData.data");
+                CallMainForm("Thread_CopyRestoreAction", folder, "127.0.0.250", "BackupData.data");
                 Assert.Equal(APP_ERROR.APP_ERR_OTHER, MainFormField("gThreadCopyRestore_result"));
-                CallMainForm("Thread_copyRrestoreAction", folder, "127.0.0.25", "BackupData.data");
+                CallMainForm("Thread_CopyRestoreAction", folder, "127.0.0.25", "BackupData.data");
                 Assert.Equal(APP_ERROR.APP_NO_ERROR, MainFormField("gThreadCopyRestore_result"));
 
                 // A's saved ID and passcode are found by its own address, not by 127.0.0.250's

@@ -632,13 +632,13 @@ namespace ClonerMetro
                 {
                     if (!bNoFWversionInfo && !string.IsNullOrEmpty(fwVersion) && !string.IsNullOrEmpty(GetFWServer.fwObject.FWVersion))
                     {
-                        long isFwVersionPrinter;
-                        long isFwVersionServer;
-                        Boolean bFwVersionPrinterIsNumber = long.TryParse(fwVersion.Replace(".", ""), out isFwVersionPrinter);
-                        Boolean bFwVersionServerIsNumber = long.TryParse(GetFWServer.fwObject.FWVersion.Replace(".", ""), out isFwVersionServer);
+                        long fwVersionPrinter;
+                        long fwVersionServer;
+                        Boolean bFwVersionPrinterIsNumber = long.TryParse(fwVersion.Replace(".", ""), out fwVersionPrinter);
+                        Boolean bFwVersionServerIsNumber = long.TryParse(GetFWServer.fwObject.FWVersion.Replace(".", ""), out fwVersionServer);
                         if (bFwVersionPrinterIsNumber)
                         {
-                            if (bFwVersionServerIsNumber && (Convert.ToInt64(isFwVersionPrinter) < Convert.ToInt64(isFwVersionServer)))
+                            if (bFwVersionServerIsNumber && (Convert.ToInt64(fwVersionPrinter) < Convert.ToInt64(fwVersionServer)))
                             {
                                 gThreadGetPrinterInfo_Result = APP_ERROR.APP_MSG_PRINTER_LIST_PRN_FW_NEED_UPDATE;
                                 hasUpdateFW = true;
@@ -1449,22 +1449,22 @@ namespace ClonerMetro
                                 else
                                 {
                                     string subMac = subDict.Substring(0, subDict.IndexOf('_'));
-                                    string printerPRNNameAutoupdate = string.Empty;
+                                    string backupPrinterName = string.Empty;
                                     for (int i = 0; i < PrinterData.gPrinterList.Count; i++)
                                     {
                                         if (PrinterData.gPrinterList[i].macAddress == subMac)
                                         {
-                                            printerPRNNameAutoupdate = PrinterData.gPrinterList[i].sysName;
+                                            backupPrinterName = PrinterData.gPrinterList[i].sysName;
                                             break;
                                         }
                                     }
-                                    if (string.IsNullOrEmpty(printerPRNNameAutoupdate))
+                                    if (string.IsNullOrEmpty(backupPrinterName))
                                     {
                                         row["PrinterName"] = "-";
                                     }
                                     else
                                     {
-                                        row["PrinterName"] = printerPRNNameAutoupdate;
+                                        row["PrinterName"] = backupPrinterName;
                                     }
                                     row["RestoreOrCopy"] = Localize.GetLocalize("IDS_BTN_PRINTERLIST_COPY");
                                 }
@@ -2124,7 +2124,7 @@ namespace ClonerMetro
             bool install = false;
             bool update = false;
             bool updateMsg = false;
-            bool install_2 = false;
+            bool installable = false;
             String wgIDServer = String.Empty;
             Widget wgItem = new Widget();
             WidgetCatalogInfo wgCatalogInfo = new WidgetCatalogInfo();
@@ -2134,7 +2134,7 @@ namespace ClonerMetro
             {
                 install = false;
                 update = false;
-                install_2 = false;
+                installable = false;
                 updateMsg = false;
 
                 wgIDServer = innerWidgetCatalogInfo.ID;
@@ -2171,11 +2171,11 @@ namespace ClonerMetro
                             install = false;
                             if (compareWidgetFrameWork(wgAppInfo, wgPrinterInfo))
                             {
-                                install_2 = true;
+                                installable = true;
                             }
                             else
                             {
-                                install_2 = false;    // Widget not support
+                                installable = false;    // Widget not support
                             }
                         }
                     }
@@ -2199,7 +2199,7 @@ namespace ClonerMetro
                             dicWidgetWithButtonFromServer.Add(wgCatalogInfo, DISPLAY_BUTTON.BUTTON_UNINSTALL);
                         }
                     }
-                    else if (install_2)
+                    else if (installable)
                     {
                         dicWidgetWithButtonFromServer.Add(wgCatalogInfo, DISPLAY_BUTTON.BUTTON_INSTALL);
                     }
@@ -2228,7 +2228,7 @@ namespace ClonerMetro
             return wgInList;
         }
 
-        // compare Widget_2 framework with printer framework
+        // compare widget framework with printer framework
         private bool compareWidgetFrameWork(WidgetAppInfo widgetServerInfo, PrinterInfo widgetPrinterInfo)
         {
             string major_Widget = widgetServerInfo.Framework.Major;
@@ -2674,9 +2674,9 @@ namespace ClonerMetro
                     {
                         btnUpdateResult = UPDATE_RESULT.UPDATE_FAIL;
                         //compare version
-                        foreach (Widget wgList_2 in iprinter.currentPrinterInfo.Widget)
+                        foreach (Widget wgItem in iprinter.currentPrinterInfo.Widget)
                         {
-                            if ((item.Key.ID == wgList_2.ID) && (compareWidgetVersion(item.Key, wgList_2) == VERSION_COMPARE.VERSION_EQUAL))
+                            if ((item.Key.ID == wgItem.ID) && (compareWidgetVersion(item.Key, wgItem) == VERSION_COMPARE.VERSION_EQUAL))
                             {
                                 btnUpdateResult = UPDATE_RESULT.UPDATE_SUCCESS;
                             }

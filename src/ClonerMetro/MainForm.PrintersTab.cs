@@ -1645,12 +1645,12 @@ namespace ClonerMetro
         //call MIB
         private int CheckResultAccessMIB()
         {
+            System.Text.StringBuilder macAddress = new System.Text.StringBuilder(3100);
             System.Text.StringBuilder sysOID = new System.Text.StringBuilder(3100);
             System.Text.StringBuilder sysDescr = new System.Text.StringBuilder(3100);
-            System.Text.StringBuilder hrDeviceDescr = new System.Text.StringBuilder(3100);
             System.Text.StringBuilder sysName = new System.Text.StringBuilder(3100);
-            System.Text.StringBuilder ifPhysAddress = new System.Text.StringBuilder(3100);
-            System.Text.StringBuilder inetAddrIPv4 = new System.Text.StringBuilder(3100);
+            System.Text.StringBuilder sysLocation = new System.Text.StringBuilder(3100);
+            System.Text.StringBuilder hrDeviceDescr = new System.Text.StringBuilder(3100);
             string hosttoip = gThreadGetPrinterInfo_Data.ipv4Address;
             if (string.IsNullOrEmpty(hosttoip))
             {
@@ -1659,7 +1659,7 @@ namespace ClonerMetro
             int result = NativeMethods.Printer_GetInfo_From_Address(
                 hosttoip,
                 AppSetting.gAppSetting.mibCommunity,
-                sysOID, sysDescr, hrDeviceDescr, sysName, ifPhysAddress, inetAddrIPv4, null);
+                macAddress, sysOID, sysDescr, sysName, sysLocation, hrDeviceDescr, null);
 
             return result;
         }

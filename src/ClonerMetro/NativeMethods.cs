@@ -14,7 +14,7 @@ namespace ClonerMetro
         public static extern void DecodeXMLFile(string srcPath, string dstPath);
 
         [DllImport(PrinterLib)]
-        public static extern int Printer_GetInfo_From_Address(string address, string community, StringBuilder s1, StringBuilder s2, StringBuilder s3, StringBuilder s4, StringBuilder s5, StringBuilder s6, StringBuilder s7);
+        public static extern int Printer_GetInfo_From_Address(string address, string community, StringBuilder mac, StringBuilder sysOid, StringBuilder sysDescr, StringBuilder sysName, StringBuilder sysLocation, StringBuilder hrDeviceDescr, StringBuilder sysUptime);
 
         [DllImport(PrinterLib)]
         public static extern int Printer_SendData_ViaPort9100(string address, string filePath);

@@ -13,7 +13,7 @@ namespace ClonerMetro
         public const int MODE_NORMAL = 0;
         public const int MODE_OVERVIEW = 1;
 
-        public delegate void ShowOverviewEventHandler(string index);
+        public delegate void ShowOverviewEventHandler(string id);
         public event ShowOverviewEventHandler ShowOverviewEvent;
 
         public DISPLAY_MODE displayMode;

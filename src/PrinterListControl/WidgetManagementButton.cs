@@ -17,7 +17,7 @@ namespace ClonerMetro.PrinterListControl
     /// </summary>
     public class WidgetManagementButton : UserControl
     {
-        public delegate void ShowOverviewEventHandler(string index);
+        public delegate void ShowOverviewEventHandler(string id);
 
         public delegate void BtnApply_ChangeStatusEventHandler(bool statusChecked);
 

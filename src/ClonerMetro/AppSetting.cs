@@ -59,7 +59,7 @@ namespace ClonerMetro
         public static int NUM_MNGPANEL_COL = 4;
 
 
-        public static int DEFAULT_LANG_CODE = (int)1033;   // "en-US";
+        public static int DEFAULT_LANG_CODE = 1033;   // "en-US";
 
         #endregion
 

@@ -473,8 +473,8 @@ namespace ClonerMetro
 			gThreadGetPrinterInfo_Result.sysLocation = sb_szSysLocation.ToString( );
 			gThreadGetPrinterInfo_Result.hrDeviceDescr = sb_szHrDeviceDescr.ToString( );
 
-			gThreadGetPrinterInfo_Result.ipv4Address = sIpV4.ToString( );
-			gThreadGetPrinterInfo_Result.ipv6Address = sIpV6.ToString( );
+			gThreadGetPrinterInfo_Result.ipv4Address = sIpV4;
+			gThreadGetPrinterInfo_Result.ipv6Address = sIpV6;
 			gThreadGetPrinterInfo_Result.port = gThreadGetPrinterInfo_Port;
 			gThreadGetPrinterInfo_Result.cert_id = "";
 			gThreadGetPrinterInfo_Result.cert_pass = "";

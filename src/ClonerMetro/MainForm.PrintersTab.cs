@@ -638,7 +638,7 @@ namespace ClonerMetro
                         Boolean bFwVersionServerIsNumber = long.TryParse(GetFWServer.fwObject.FWVersion.Replace(".", ""), out fwVersionServer);
                         if (bFwVersionPrinterIsNumber)
                         {
-                            if (bFwVersionServerIsNumber && (Convert.ToInt64(fwVersionPrinter) < Convert.ToInt64(fwVersionServer)))
+                            if (bFwVersionServerIsNumber && (fwVersionPrinter < fwVersionServer))
                             {
                                 gThreadGetPrinterInfo_Result = APP_ERROR.APP_MSG_PRINTER_LIST_PRN_FW_NEED_UPDATE;
                                 hasUpdateFW = true;

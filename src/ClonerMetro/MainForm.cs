@@ -439,7 +439,7 @@ namespace ClonerMetro
             
             int l = this.ClientRectangle.Left - 3;
             int t = this.ClientRectangle.Top;
-            int nAppTopPos = (int)100;
+            int nAppTopPos = 100;
             int nAppHeight = 20;
 
             float scale = 0.0f;

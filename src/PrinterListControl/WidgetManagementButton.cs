@@ -352,7 +352,7 @@ namespace ClonerMetro.PrinterListControl
                     if ((displayMode == CommandFile.DISPLAY_MODE.NORMAL) &&
                         (widgetMode == CommandFile.WIDGET_MODE.WIDGET_SERVER))
                     {
-                        ShowOverviewEvent((String)id);
+                        ShowOverviewEvent(id);
                     }
                 }
             }
@@ -361,7 +361,7 @@ namespace ClonerMetro.PrinterListControl
         private void chkInstallUninstall_CheckedChanged(object sender, EventArgs e)
         {
             bButtonChecked = !bButtonChecked;
-            ApplyChangeStatusEvent((bool)bButtonChecked);
+            ApplyChangeStatusEvent(bButtonChecked);
 
             if (bIsInstalled)
             {
@@ -380,7 +380,7 @@ namespace ClonerMetro.PrinterListControl
         private void chkUpdate_CheckedChanged(object sender, EventArgs e)
         {
             bButtonChecked = !bButtonChecked;
-            ApplyChangeStatusEvent((bool)bButtonChecked);
+            ApplyChangeStatusEvent(bButtonChecked);
 
             if (bIsUpdateable)
             {

@@ -1656,12 +1656,10 @@ namespace ClonerMetro
             {
                 hosttoip = GetIPTypeUrl.GetIpTypeUrl(gThreadGetPrinterInfo_Data.ipv6Address, true);
             }
-            int result = NativeMethods.Printer_GetInfo_From_Address(
+            return NativeMethods.Printer_GetInfo_From_Address(
                 hosttoip,
                 AppSetting.gAppSetting.mibCommunity,
                 macAddress, sysOID, sysDescr, sysName, sysLocation, hrDeviceDescr, null);
-
-            return result;
         }
 
         private void RestoreCopyClick(object sender, EventArgs e)

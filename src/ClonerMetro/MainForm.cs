@@ -421,8 +421,7 @@ namespace ClonerMetro
             // Check update
             if (isServerConnected && InvokeRequired)
             {
-                ClonerMetro.MetroControlManagement.Forms.MetroForm form = this;
-                ActionUpdate action = delegate() { AutoUpdateHelper.ProcessUpdate(form); };
+                ActionUpdate action = delegate() { AutoUpdateHelper.ProcessUpdate(this); };
                 Invoke(action);
             }
 

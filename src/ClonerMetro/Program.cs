@@ -64,8 +64,7 @@ namespace ClonerMetro
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Control.CheckForIllegalCrossThreadCalls = false;
-            MainForm _mainForm = new MainForm();
-            Application.Run(_mainForm);
+            Application.Run(new MainForm());
             GC.KeepAlive(mutex);
         }
     }

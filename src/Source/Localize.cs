@@ -156,8 +156,7 @@ namespace ClonerMetro
             {
                 if (gLocalizeResourceList[gCurrentLangIndex].itemsList[i].name == sID)
                 {
-                    var ret = gLocalizeResourceList[gCurrentLangIndex].itemsList[i].localize;
-                    return ret;
+                    return gLocalizeResourceList[gCurrentLangIndex].itemsList[i].localize;
                 }
             }
 

@@ -57,8 +57,7 @@ namespace ClonerMetro.WidgetInstallUninstallUpdate
                             }
                             else
                             {
-                                FileInfo _fileInfo = new FileInfo(widget.Key.Widget_LocalPath);
-                                long fileSize = _fileInfo.Length;
+                                long fileSize = new FileInfo(widget.Key.Widget_LocalPath).Length;
                                 WOPS_CMD_INSTALL_OR_UPDATE_WIDGET_STR cmdInstallOrUpdateWidget =   new WOPS_CMD_INSTALL_OR_UPDATE_WIDGET_STR(
                                                 widget.Value,
                                                 widget.Key.ID,

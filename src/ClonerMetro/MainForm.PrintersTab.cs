@@ -1747,7 +1747,7 @@ namespace ClonerMetro
                 #endregion
 
                 #region Label - Backup Date
-                mDate[i].Location = new Point(lblDateData.Location.X - 8, 8 + i * 60);
+                mDate[i].Location = new Point(lblDateData.Location.X - 8, _DETAIL_TOP_GAP + i * 60);
                 mDate[i].Font = new Font(this.Font.FontFamily, 12F);
                 ManagerFont.ApplyFont("Museo Sans For Dell", mDate[i]);
                 mDate[i].ForeColor = Color.FromArgb(68, 68, 68);
@@ -1757,7 +1757,7 @@ namespace ClonerMetro
                 #endregion
 
                 #region Label - Printer Name
-                mPrinterName[i].Location = new Point(lblPrinterNameData.Location.X - 8, 8 + i * 60);
+                mPrinterName[i].Location = new Point(lblPrinterNameData.Location.X - 8, _DETAIL_TOP_GAP + i * 60);
                 mPrinterName[i].Font = new Font(this.Font.FontFamily, 12F);
                 ManagerFont.ApplyFont("Museo Sans For Dell", mPrinterName[i]);
                 mPrinterName[i].ForeColor = Color.FromArgb(68, 68, 68);
@@ -1767,7 +1767,7 @@ namespace ClonerMetro
                 #endregion
 
                 #region Label - Firmware Version
-                mFirmwareVersion[i].Location = new Point(lblFwVersionData.Location.X - 8, 8 + i * 60);
+                mFirmwareVersion[i].Location = new Point(lblFwVersionData.Location.X - 8, _DETAIL_TOP_GAP + i * 60);
                 mFirmwareVersion[i].Font = new Font(this.Font.FontFamily, 12F);
                 ManagerFont.ApplyFont("Museo Sans For Dell", mFirmwareVersion[i]);
                 mFirmwareVersion[i].ForeColor = Color.FromArgb(68, 68, 68);
@@ -1777,7 +1777,7 @@ namespace ClonerMetro
                 #endregion
 
                 #region Button - Restore or Copy
-                mRestoreCopy[i].Location = new Point(btnBackup.Location.X - 8, 8 + i * 60 - 2);
+                mRestoreCopy[i].Location = new Point(btnBackup.Location.X - 8, _DETAIL_TOP_GAP + i * 60 - 2);
                 mRestoreCopy[i].Size = new Size(100, 42);
                 mRestoreCopy[i].Font = new Font(this.Font.FontFamily, 10F);
                 ManagerFont.ApplyFont("Museo Sans For Dell", mRestoreCopy[i]);

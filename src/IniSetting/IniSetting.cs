@@ -30,7 +30,7 @@ namespace ClonerMetro
                 StringBuilder sb = new StringBuilder(513);
 
                 //Get value from ini file
-                int i = NativeMethods.GetPrivateProfileString(section, key, "", sb, 512, file);
+                int i = NativeMethods.GetPrivateProfileString(section, key, "", sb, AppSetting._MAX_SETTING_SIZE, file);
 
                 //non exist error 
                 if (i <= 0)

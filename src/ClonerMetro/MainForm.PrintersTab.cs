@@ -546,7 +546,7 @@ namespace ClonerMetro
                     displayWidgetAfterUpdate(printerInfoAfterUpdate);
                 }
                 BackupFolderSysOID = AppSetting.gsAppDataFolder + "\\Bkup\\" + sysOID;
-                reloadDatagridView(BackupFolderSysOID);
+                reloadBackupTable(BackupFolderSysOID);
             }
             catch (Exception ex)
             {
@@ -1400,7 +1400,7 @@ namespace ClonerMetro
             }
         }
 
-        private void reloadDatagridView(string BackupFolderSysOID)
+        private void reloadBackupTable(string BackupFolderSysOID)
         {
             try
             {

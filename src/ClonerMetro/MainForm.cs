@@ -421,8 +421,7 @@ namespace ClonerMetro
             // Check update
             if (isServerConnected && InvokeRequired)
             {
-                ClonerMetro.MetroControlManagement.Forms.MetroForm form = this;
-                ActionUpdate action = delegate() { AutoUpdateHelper.ProcessUpdate(form); };
+                ActionUpdate action = delegate() { AutoUpdateHelper.ProcessUpdate(this); };
                 Invoke(action);
             }
 
@@ -439,7 +438,7 @@ namespace ClonerMetro
             
             int l = this.ClientRectangle.Left - 3;
             int t = this.ClientRectangle.Top;
-            int nAppTopPos = (int)100;
+            int nAppTopPos = 100;
             int nAppHeight = 20;
 
             float scale = 0.0f;

@@ -546,7 +546,7 @@ namespace ClonerMetro
                     displayWidgetAfterUpdate(printerInfoAfterUpdate);
                 }
                 BackupFolderSysOID = AppSetting.gsAppDataFolder + "\\Bkup\\" + sysOID;
-                reloadDatagridView(BackupFolderSysOID);
+                reloadBackupTable(BackupFolderSysOID);
             }
             catch (Exception ex)
             {
@@ -632,13 +632,13 @@ namespace ClonerMetro
                 {
                     if (!bNoFWversionInfo && !string.IsNullOrEmpty(fwVersion) && !string.IsNullOrEmpty(GetFWServer.fwObject.FWVersion))
                     {
-                        long isFwVersionPrinter;
-                        long isFwVersionServer;
-                        Boolean bFwVersionPrinterIsNumber = long.TryParse(fwVersion.Replace(".", ""), out isFwVersionPrinter);
-                        Boolean bFwVersionServerIsNumber = long.TryParse(GetFWServer.fwObject.FWVersion.Replace(".", ""), out isFwVersionServer);
+                        long fwVersionPrinter;
+                        long fwVersionServer;
+                        Boolean bFwVersionPrinterIsNumber = long.TryParse(fwVersion.Replace(".", ""), out fwVersionPrinter);
+                        Boolean bFwVersionServerIsNumber = long.TryParse(GetFWServer.fwObject.FWVersion.Replace(".", ""), out fwVersionServer);
                         if (bFwVersionPrinterIsNumber)
                         {
-                            if (bFwVersionServerIsNumber && (Convert.ToInt64(isFwVersionPrinter) < Convert.ToInt64(isFwVersionServer)))
+                            if (bFwVersionServerIsNumber && (fwVersionPrinter < fwVersionServer))
                             {
                                 gThreadGetPrinterInfo_Result = APP_ERROR.APP_MSG_PRINTER_LIST_PRN_FW_NEED_UPDATE;
                                 hasUpdateFW = true;
@@ -734,7 +734,7 @@ namespace ClonerMetro
                 if ((res == DialogResult.OK) || (res == DialogResult.Yes))
                 {
                     // Update FW
-                    this.ProcessUpdateUpdateFw();
+                    this.ProcessUpdateFw();
                     return;
                 }
                 else
@@ -760,7 +760,7 @@ namespace ClonerMetro
             }
         }
 
-        private void ProcessUpdateUpdateFw()
+        private void ProcessUpdateFw()
         {
             int itemIndex = gThreadGetPrinterInfo_Index;
 
@@ -850,7 +850,7 @@ namespace ClonerMetro
                 }
             }
             RemoveIdPasscode(isRemember);
-            this.ProcessUpdateUpdateFw();
+            this.ProcessUpdateFw();
         }
 
         private void timer_CheckAccessMIB_UpdateFW_Tick(object sender, EventArgs e)
@@ -1400,7 +1400,7 @@ namespace ClonerMetro
             }
         }
 
-        private void reloadDatagridView(string BackupFolderSysOID)
+        private void reloadBackupTable(string BackupFolderSysOID)
         {
             try
             {
@@ -1449,22 +1449,22 @@ namespace ClonerMetro
                                 else
                                 {
                                     string subMac = subDict.Substring(0, subDict.IndexOf('_'));
-                                    string printerPRNNameAutoupdate = string.Empty;
+                                    string backupPrinterName = string.Empty;
                                     for (int i = 0; i < PrinterData.gPrinterList.Count; i++)
                                     {
                                         if (PrinterData.gPrinterList[i].macAddress == subMac)
                                         {
-                                            printerPRNNameAutoupdate = PrinterData.gPrinterList[i].sysName;
+                                            backupPrinterName = PrinterData.gPrinterList[i].sysName;
                                             break;
                                         }
                                     }
-                                    if (string.IsNullOrEmpty(printerPRNNameAutoupdate))
+                                    if (string.IsNullOrEmpty(backupPrinterName))
                                     {
                                         row["PrinterName"] = "-";
                                     }
                                     else
                                     {
-                                        row["PrinterName"] = printerPRNNameAutoupdate;
+                                        row["PrinterName"] = backupPrinterName;
                                     }
                                     row["RestoreOrCopy"] = Localize.GetLocalize("IDS_BTN_PRINTERLIST_COPY");
                                 }
@@ -1568,7 +1568,7 @@ namespace ClonerMetro
         /// <param name="folderBackupData"></param>
         /// <param name="ipAddress"></param>
         /// <param name="DataFile"></param>
-        private static void Thread_copyRrestoreAction(string folderBackupData, string ipAddress, string DataFile)
+        private static void Thread_CopyRestoreAction(string folderBackupData, string ipAddress, string DataFile)
         {
             int iret;
             try
@@ -1645,23 +1645,21 @@ namespace ClonerMetro
         //call MIB
         private int CheckResultAccessMIB()
         {
+            System.Text.StringBuilder macAddress = new System.Text.StringBuilder(3100);
             System.Text.StringBuilder sysOID = new System.Text.StringBuilder(3100);
             System.Text.StringBuilder sysDescr = new System.Text.StringBuilder(3100);
-            System.Text.StringBuilder hrDeviceDescr = new System.Text.StringBuilder(3100);
             System.Text.StringBuilder sysName = new System.Text.StringBuilder(3100);
-            System.Text.StringBuilder ifPhysAddress = new System.Text.StringBuilder(3100);
-            System.Text.StringBuilder inetAddrIPv4 = new System.Text.StringBuilder(3100);
+            System.Text.StringBuilder sysLocation = new System.Text.StringBuilder(3100);
+            System.Text.StringBuilder hrDeviceDescr = new System.Text.StringBuilder(3100);
             string hosttoip = gThreadGetPrinterInfo_Data.ipv4Address;
             if (string.IsNullOrEmpty(hosttoip))
             {
                 hosttoip = GetIPTypeUrl.GetIpTypeUrl(gThreadGetPrinterInfo_Data.ipv6Address, true);
             }
-            int result = NativeMethods.Printer_GetInfo_From_Address(
+            return NativeMethods.Printer_GetInfo_From_Address(
                 hosttoip,
                 AppSetting.gAppSetting.mibCommunity,
-                sysOID, sysDescr, hrDeviceDescr, sysName, ifPhysAddress, inetAddrIPv4, null);
-
-            return result;
+                macAddress, sysOID, sysDescr, sysName, sysLocation, hrDeviceDescr, null);
         }
 
         private void RestoreCopyClick(object sender, EventArgs e)
@@ -1686,7 +1684,7 @@ namespace ClonerMetro
                 string folderBackupData = backupTableStore.Rows[itemIndex]["SubDirectoryName"].ToString();
 
                 #region Function for thread delegate
-                gThreadCopyRestore = new Thread(() => { Thread_copyRrestoreAction(folderBackupData, ip, BackupDataFile); });
+                gThreadCopyRestore = new Thread(() => { Thread_CopyRestoreAction(folderBackupData, ip, BackupDataFile); });
                 #endregion
 
                 // Start restore thread
@@ -1749,7 +1747,7 @@ namespace ClonerMetro
                 #endregion
 
                 #region Label - Backup Date
-                mDate[i].Location = new Point(lblDateData.Location.X - 8, 8 + i * 60);
+                mDate[i].Location = new Point(lblDateData.Location.X - 8, _DETAIL_TOP_GAP + i * 60);
                 mDate[i].Font = new Font(this.Font.FontFamily, 12F);
                 ManagerFont.ApplyFont("Museo Sans For Dell", mDate[i]);
                 mDate[i].ForeColor = Color.FromArgb(68, 68, 68);
@@ -1759,7 +1757,7 @@ namespace ClonerMetro
                 #endregion
 
                 #region Label - Printer Name
-                mPrinterName[i].Location = new Point(lblPrinterNameData.Location.X - 8, 8 + i * 60);
+                mPrinterName[i].Location = new Point(lblPrinterNameData.Location.X - 8, _DETAIL_TOP_GAP + i * 60);
                 mPrinterName[i].Font = new Font(this.Font.FontFamily, 12F);
                 ManagerFont.ApplyFont("Museo Sans For Dell", mPrinterName[i]);
                 mPrinterName[i].ForeColor = Color.FromArgb(68, 68, 68);
@@ -1769,7 +1767,7 @@ namespace ClonerMetro
                 #endregion
 
                 #region Label - Firmware Version
-                mFirmwareVersion[i].Location = new Point(lblFwVersionData.Location.X - 8, 8 + i * 60);
+                mFirmwareVersion[i].Location = new Point(lblFwVersionData.Location.X - 8, _DETAIL_TOP_GAP + i * 60);
                 mFirmwareVersion[i].Font = new Font(this.Font.FontFamily, 12F);
                 ManagerFont.ApplyFont("Museo Sans For Dell", mFirmwareVersion[i]);
                 mFirmwareVersion[i].ForeColor = Color.FromArgb(68, 68, 68);
@@ -1779,7 +1777,7 @@ namespace ClonerMetro
                 #endregion
 
                 #region Button - Restore or Copy
-                mRestoreCopy[i].Location = new Point(btnBackup.Location.X - 8, 8 + i * 60 - 2);
+                mRestoreCopy[i].Location = new Point(btnBackup.Location.X - 8, _DETAIL_TOP_GAP + i * 60 - 2);
                 mRestoreCopy[i].Size = new Size(100, 42);
                 mRestoreCopy[i].Font = new Font(this.Font.FontFamily, 10F);
                 ManagerFont.ApplyFont("Museo Sans For Dell", mRestoreCopy[i]);
@@ -2124,7 +2122,7 @@ namespace ClonerMetro
             bool install = false;
             bool update = false;
             bool updateMsg = false;
-            bool install_2 = false;
+            bool installable = false;
             String wgIDServer = String.Empty;
             Widget wgItem = new Widget();
             WidgetCatalogInfo wgCatalogInfo = new WidgetCatalogInfo();
@@ -2134,7 +2132,7 @@ namespace ClonerMetro
             {
                 install = false;
                 update = false;
-                install_2 = false;
+                installable = false;
                 updateMsg = false;
 
                 wgIDServer = innerWidgetCatalogInfo.ID;
@@ -2171,11 +2169,11 @@ namespace ClonerMetro
                             install = false;
                             if (compareWidgetFrameWork(wgAppInfo, wgPrinterInfo))
                             {
-                                install_2 = true;
+                                installable = true;
                             }
                             else
                             {
-                                install_2 = false;    // Widget not support
+                                installable = false;    // Widget not support
                             }
                         }
                     }
@@ -2199,7 +2197,7 @@ namespace ClonerMetro
                             dicWidgetWithButtonFromServer.Add(wgCatalogInfo, DISPLAY_BUTTON.BUTTON_UNINSTALL);
                         }
                     }
-                    else if (install_2)
+                    else if (installable)
                     {
                         dicWidgetWithButtonFromServer.Add(wgCatalogInfo, DISPLAY_BUTTON.BUTTON_INSTALL);
                     }
@@ -2228,7 +2226,7 @@ namespace ClonerMetro
             return wgInList;
         }
 
-        // compare Widget_2 framework with printer framework
+        // compare widget framework with printer framework
         private bool compareWidgetFrameWork(WidgetAppInfo widgetServerInfo, PrinterInfo widgetPrinterInfo)
         {
             string major_Widget = widgetServerInfo.Framework.Major;
@@ -2674,9 +2672,9 @@ namespace ClonerMetro
                     {
                         btnUpdateResult = UPDATE_RESULT.UPDATE_FAIL;
                         //compare version
-                        foreach (Widget wgList_2 in iprinter.currentPrinterInfo.Widget)
+                        foreach (Widget wgItem in iprinter.currentPrinterInfo.Widget)
                         {
-                            if ((item.Key.ID == wgList_2.ID) && (compareWidgetVersion(item.Key, wgList_2) == VERSION_COMPARE.VERSION_EQUAL))
+                            if ((item.Key.ID == wgItem.ID) && (compareWidgetVersion(item.Key, wgItem) == VERSION_COMPARE.VERSION_EQUAL))
                             {
                                 btnUpdateResult = UPDATE_RESULT.UPDATE_SUCCESS;
                             }

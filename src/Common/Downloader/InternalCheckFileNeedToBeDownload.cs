@@ -83,7 +83,7 @@ namespace ClonerMetro.Common.Downloader
                         GetHttpWebRequest httpGet = new GetHttpWebRequest(url, credential, defaultUserAgent, defaultProxy);
                         httpGet.TimeoutType = timeoutType;
 
-                        ServicePointManager.ServerCertificateValidationCallback = this.AcceptAllCertifications;
+                        ServicePointManager.ServerCertificateValidationCallback = this.ValidateServerCertificate;
                         ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                         WebRequest webRequest = httpGet.ResultHttpWebRequest;

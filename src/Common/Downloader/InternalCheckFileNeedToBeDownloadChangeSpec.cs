@@ -67,7 +67,7 @@ namespace ClonerMetro.Common.Downloader
                     {
                         GetHttpWebRequest requestGetter = new GetHttpWebRequest(url, credential, defaultUserAgent , defaultProxy);
                         requestGetter.TimeoutType = timeoutType;
-                        System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(AcceptAllCertifications);
+                        System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
                         System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;//set to use TLS 1.2 to solve download issue
                         var requestHEAD = requestGetter.ResultHttpWebRequest;
                         using (var responseHEAD = requestHEAD.BetterGetResponse() as HttpWebResponse)

@@ -17,7 +17,7 @@ namespace ClonerMetro.Common.Downloader
             lock (this)
             {
 
-                ServicePointManager.ServerCertificateValidationCallback = this.AcceptAllCertifications;
+                ServicePointManager.ServerCertificateValidationCallback = this.ValidateServerCertificate;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                 GetHttpWebRequest httpGet = new GetHttpWebRequest(url, (ICredentials)null, defaultUserAgent, defaultProxy);
@@ -88,7 +88,7 @@ namespace ClonerMetro.Common.Downloader
                 GetHttpWebRequest httpGet = new GetHttpWebRequest(url, userName, password, defaultUserAgent, defaultProxy);
                 httpGet.TimeoutType = timeoutType;
 
-                ServicePointManager.ServerCertificateValidationCallback = this.AcceptAllCertifications;
+                ServicePointManager.ServerCertificateValidationCallback = this.ValidateServerCertificate;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                 ServerConnectionInfo serverInfo = ServersConnected.GetServerConnectionInfo(httpGet.ResultHttpWebRequest.Address.AbsoluteUri, null, null);

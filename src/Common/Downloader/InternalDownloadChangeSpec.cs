@@ -62,7 +62,7 @@ namespace ClonerMetro.Common.Downloader
 
                     using (ClonerWebClient client = new ClonerWebClient(timeoutType))
                     {
-                        System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(AcceptAllCertifications);
+                        System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
                         System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;//set to use TLS 1.2 to solve download issue
                         client.Headers.Add("user-agent", defaultUserAgent);
                         client.Proxy = defaultProxy;

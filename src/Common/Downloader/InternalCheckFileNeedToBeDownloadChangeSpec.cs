@@ -96,7 +96,7 @@ namespace ClonerMetro.Common.Downloader
                                         inputPasscodeForm.url = url;
                                         if (inputPasscodeForm.ShowDialog(BaseDownloadChain.parrent) == DialogResult.OK)
                                         {
-                                            return IsNeedToDownLoad(((HttpWebResponse)responseHEAD).ResponseUri.AbsoluteUri, inputPasscodeForm.cert_id, inputPasscodeForm.cert_pass, out isNeedToDownloadStatus, out outUrl, out outUserName, out outPassword);
+                                            return IsNeedToDownLoad(responseHEAD.ResponseUri.AbsoluteUri, inputPasscodeForm.cert_id, inputPasscodeForm.cert_pass, out isNeedToDownloadStatus, out outUrl, out outUserName, out outPassword);
                                         }
                                         else
                                         {
@@ -106,7 +106,7 @@ namespace ClonerMetro.Common.Downloader
                                     }
                                     else//request again new server location
                                     {
-                                        return IsNeedToDownLoad(((HttpWebResponse)responseHEAD).ResponseUri.AbsoluteUri, userName, password, out isNeedToDownloadStatus, out outUrl, out outUserName, out outPassword);
+                                        return IsNeedToDownLoad(responseHEAD.ResponseUri.AbsoluteUri, userName, password, out isNeedToDownloadStatus, out outUrl, out outUserName, out outPassword);
                                     }
                                 }
                                 else

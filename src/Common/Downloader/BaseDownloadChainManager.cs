@@ -46,8 +46,7 @@ namespace ClonerMetro.Common.Downloader
         protected void UnknownExceptionHandle(string OccuredExceptionFunctionName, System.Exception ex , string url)
         {
             CheckServerConnectionEnable check = new CheckServerConnectionEnable();
-            var temp = check.IsServerConnectionEnable(AppSetting.gAppSetting.urlWidgetCatalog);
-            if (!temp)
+            if (!check.IsServerConnectionEnable(AppSetting.gAppSetting.urlWidgetCatalog))
                 ServersConnected.AddServerConnectionInfo(url, null, null, false);
             System.Diagnostics.Trace.WriteLine(OccuredExceptionFunctionName + "->" + url + " : " + ex.Message);
         }

@@ -207,9 +207,7 @@ namespace ClonerMetro.Common.Downloader
 
                 if (ServersConnected.ListServerConnected.ContainsKey(serverInfo))
                 {
-                    var serverInfoCollection = ServersConnected.ListServerConnected.Where(t => t.Key.Url == serverInfo.Url).Select(m => m.Key).ToList();
-
-                    return serverInfoCollection.SingleOrDefault();
+                    return ServersConnected.ListServerConnected.Where(t => t.Key.Url == serverInfo.Url).Select(m => m.Key).ToList().SingleOrDefault();
                 }
                 else
                 {

@@ -48,13 +48,10 @@ namespace ClonerMetro.Common.JSon
                     Dictionary<string, object> items = serializer.DeserializeObject(jsonString) as Dictionary<string, object>;
 
                     Dictionary<string, object> widgetObj = (Dictionary<string, object>)items["WidgetApp"];
-                    object[] widgetArra = (object[])widgetObj["Name"];
-                    ((object)rev as WidgetApp).WidgetAppInfo.ListName = GetListLangText(widgetArra);
+                    ((object)rev as WidgetApp).WidgetAppInfo.ListName = GetListLangText((object[])widgetObj["Name"]);
 
-                    object[] widgetArra1 = (object[])widgetObj["Short_Description"];
-                    ((object)rev as WidgetApp).WidgetAppInfo.ListShort_Description = GetListLangText(widgetArra1);
-                    object[] widgetArra2 = (object[])widgetObj["Long_Description"];
-                    ((object)rev as WidgetApp).WidgetAppInfo.ListLong_Description = GetListLangText(widgetArra2);
+                    ((object)rev as WidgetApp).WidgetAppInfo.ListShort_Description = GetListLangText((object[])widgetObj["Short_Description"]);
+                    ((object)rev as WidgetApp).WidgetAppInfo.ListLong_Description = GetListLangText((object[])widgetObj["Long_Description"]);
 
                 }
                 widgetInfomation = rev;

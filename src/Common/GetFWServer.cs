@@ -54,14 +54,14 @@ namespace ClonerMetro.Common
                 if (index < 0 || index >= PrinterData.gPrinterList.Count()) return;
 
                 var sSysName = PrinterData.gPrinterList[index].sysOID;
-                var sIPAddress = string.Empty;
+                var sPrinterName = string.Empty;
 
                 if (!AppSetting.isFileDebug)
                 {
                     if (!File.Exists(AppSetting.gAppSettingFileEncode))
                         return;
                     NativeMethods.DecodeXMLFile(AppSetting.gAppSettingFileEncode, AppSetting.gAppSettingFile);
-                    sIPAddress = IniSetting.GetSetting(sSysName, AppSetting.initialPrinterName, gAppSettingFile);
+                    sPrinterName = IniSetting.GetSetting(sSysName, AppSetting.initialPrinterName, gAppSettingFile);
                     if (File.Exists(AppSetting.gAppSettingFile))
                     {
                         File.Delete(AppSetting.gAppSettingFile);
@@ -69,7 +69,7 @@ namespace ClonerMetro.Common
                 }
                 else
                 {
-                    sIPAddress = IniSetting.GetSetting(sSysName, AppSetting.initialPrinterName, gAppSettingFile);
+                    sPrinterName = IniSetting.GetSetting(sSysName, AppSetting.initialPrinterName, gAppSettingFile);
                 }
 
                 var fileFWPath = AppSetting.gsTempAppDataFolder + "\\" + sSysName + ".xml";
@@ -100,7 +100,7 @@ namespace ClonerMetro.Common
                             NativeMethods.DecodeXMLFile(fileFWUrlPath, fileTmpFWUrlPath);
                             if (File.Exists(fileTmpFWUrlPath))
                             {
-                                urlFW = GetUrlFWXml(sIPAddress, fileTmpFWUrlPath);
+                                urlFW = GetUrlFWXml(sPrinterName, fileTmpFWUrlPath);
                                 File.Delete(fileTmpFWUrlPath);
                             }
                         }
@@ -121,7 +121,7 @@ namespace ClonerMetro.Common
                                 NativeMethods.DecodeXMLFile(fileFWUrlPath, fileTmpFWUrlPath);
                                 if (File.Exists(fileTmpFWUrlPath))
                                 {
-                                    urlFW = GetUrlFWXml(sIPAddress, fileTmpFWUrlPath);
+                                    urlFW = GetUrlFWXml(sPrinterName, fileTmpFWUrlPath);
                                     File.Delete(fileTmpFWUrlPath);
                                 }
                             }
@@ -165,10 +165,10 @@ namespace ClonerMetro.Common
         /// <summary>
         /// Get url path of firmare from xml
         /// </summary>
-        /// <param name="sysName">Printer system name</param>
+        /// <param name="printerName">Printer name</param>
         /// <param name="filePath">Xml file path</param>
         /// <returns></returns>
-        static string GetUrlFWXml(string sysName, string filePath)
+        static string GetUrlFWXml(string printerName, string filePath)
         {
             var sFwPath = string.Empty;
             using (var fs = new FileStream(filePath, FileMode.Open))
@@ -178,8 +178,8 @@ namespace ClonerMetro.Common
                     var xmlDoc = new XmlDocument();
                     xmlDoc.XmlResolver = null;
                     xmlDoc.Load(fs);
-                    sFwPath = xmlDoc.SelectSingleNode("//UpdaterInfoFile/body/" + sysName + "/http").InnerText;
-                    sFwPath += xmlDoc.SelectSingleNode("//UpdaterInfoFile/body/" + sysName + "/file").InnerText;
+                    sFwPath = xmlDoc.SelectSingleNode("//UpdaterInfoFile/body/" + printerName + "/http").InnerText;
+                    sFwPath += xmlDoc.SelectSingleNode("//UpdaterInfoFile/body/" + printerName + "/file").InnerText;
                 }
             }
             return sFwPath;

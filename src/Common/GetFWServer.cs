@@ -53,7 +53,7 @@ namespace ClonerMetro.Common
 
                 if (index < 0 || index >= PrinterData.gPrinterList.Count()) return;
 
-                var sSysName = PrinterData.gPrinterList[index].sysOID;
+                var sSysOID = PrinterData.gPrinterList[index].sysOID;
                 var sPrinterName = string.Empty;
 
                 if (!AppSetting.isFileDebug)
@@ -61,7 +61,7 @@ namespace ClonerMetro.Common
                     if (!File.Exists(AppSetting.gAppSettingFileEncode))
                         return;
                     NativeMethods.DecodeXMLFile(AppSetting.gAppSettingFileEncode, AppSetting.gAppSettingFile);
-                    sPrinterName = IniSetting.GetSetting(sSysName, AppSetting.initialPrinterName, gAppSettingFile);
+                    sPrinterName = IniSetting.GetSetting(sSysOID, AppSetting.initialPrinterName, gAppSettingFile);
                     if (File.Exists(AppSetting.gAppSettingFile))
                     {
                         File.Delete(AppSetting.gAppSettingFile);
@@ -69,11 +69,11 @@ namespace ClonerMetro.Common
                 }
                 else
                 {
-                    sPrinterName = IniSetting.GetSetting(sSysName, AppSetting.initialPrinterName, gAppSettingFile);
+                    sPrinterName = IniSetting.GetSetting(sSysOID, AppSetting.initialPrinterName, gAppSettingFile);
                 }
 
-                var fileFWPath = AppSetting.gsTempAppDataFolder + "\\" + sSysName + ".xml";
-                var fileTmpFWPath = AppSetting.gsTempAppDataFolder + "\\" + sSysName + "Tmp.xml";
+                var fileFWPath = AppSetting.gsTempAppDataFolder + "\\" + sSysOID + ".xml";
+                var fileTmpFWPath = AppSetting.gsTempAppDataFolder + "\\" + sSysOID + "Tmp.xml";
 
                 if (File.Exists(fileFWPath))
                 {
@@ -131,7 +131,7 @@ namespace ClonerMetro.Common
                         //Init - Download and parse xml to get firmware information
                         if (!String.IsNullOrEmpty(urlFW))
                         {
-                            var fileFWXml = sSysName + ".xml";
+                            var fileFWXml = sSysOID + ".xml";
                             if (downloader != null)
                                 downloader.DownloadFile(
                                     urlFW,

@@ -39,7 +39,7 @@ namespace ClonerMetro.Common.JSon
 
                 System.IO.MemoryStream ms =
                     new System.IO.MemoryStream(Encoding.UTF8.GetBytes(jsonString));
-                T rev = (T)deserializer.ReadObject(ms);
+                T result = (T)deserializer.ReadObject(ms);
 
                 if (typeof(T) == (typeof(WidgetApp)))
                 {
@@ -48,13 +48,13 @@ namespace ClonerMetro.Common.JSon
                     Dictionary<string, object> items = serializer.DeserializeObject(jsonString) as Dictionary<string, object>;
 
                     Dictionary<string, object> widgetObj = (Dictionary<string, object>)items["WidgetApp"];
-                    ((object)rev as WidgetApp).WidgetAppInfo.ListName = GetListLangText((object[])widgetObj["Name"]);
+                    ((object)result as WidgetApp).WidgetAppInfo.ListName = GetListLangText((object[])widgetObj["Name"]);
 
-                    ((object)rev as WidgetApp).WidgetAppInfo.ListShort_Description = GetListLangText((object[])widgetObj["Short_Description"]);
-                    ((object)rev as WidgetApp).WidgetAppInfo.ListLong_Description = GetListLangText((object[])widgetObj["Long_Description"]);
+                    ((object)result as WidgetApp).WidgetAppInfo.ListShort_Description = GetListLangText((object[])widgetObj["Short_Description"]);
+                    ((object)result as WidgetApp).WidgetAppInfo.ListLong_Description = GetListLangText((object[])widgetObj["Long_Description"]);
 
                 }
-                widgetInfomation = rev;
+                widgetInfomation = result;
 
             }
             catch (Exception)
@@ -70,10 +70,10 @@ namespace ClonerMetro.Common.JSon
             {
                 try
                 {
-                    Dictionary<string, object> iNDAppAttr1 = (Dictionary<string, object>)widgetArray[i];
+                    Dictionary<string, object> langTextPair = (Dictionary<string, object>)widgetArray[i];
                     Lang_Text lang_Text = new Lang_Text();
-                    lang_Text.lang = iNDAppAttr1.ElementAt(0).Key.ToString();
-                    lang_Text.text = iNDAppAttr1.ElementAt(0).Value.ToString();
+                    lang_Text.lang = langTextPair.ElementAt(0).Key.ToString();
+                    lang_Text.text = langTextPair.ElementAt(0).Value.ToString();
                     listLang.Add(lang_Text);
                 }
                 catch

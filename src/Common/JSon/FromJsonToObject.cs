@@ -8,12 +8,12 @@ namespace ClonerMetro.Common.JSon
 {
     public class FromJsonToObject<T> : GetInfosFromRepository
     {
-        protected T widgetInfomation;
-        public T WidgetInfo
+        protected T jsonObject;
+        public T JsonObject
         {
             get
             {
-                return widgetInfomation;
+                return jsonObject;
             }
         }
 
@@ -54,7 +54,7 @@ namespace ClonerMetro.Common.JSon
                     ((object)result as WidgetApp).WidgetAppInfo.ListLong_Description = GetListLangText((object[])widgetObj["Long_Description"]);
 
                 }
-                widgetInfomation = result;
+                jsonObject = result;
 
             }
             catch (Exception)

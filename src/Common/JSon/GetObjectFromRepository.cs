@@ -36,7 +36,7 @@ namespace ClonerMetro.Common.JSon
             }
             finally
             {
-                jsonObject = new FromJsonToObject<T>(jsonString).WidgetInfo;
+                jsonObject = new FromJsonToObject<T>(jsonString).JsonObject;
             }
         }
 
@@ -55,7 +55,7 @@ namespace ClonerMetro.Common.JSon
             }
             finally
             {
-                jsonObject = new FromJsonToObject<T>(jsonString).WidgetInfo;
+                jsonObject = new FromJsonToObject<T>(jsonString).JsonObject;
             }
         }
 

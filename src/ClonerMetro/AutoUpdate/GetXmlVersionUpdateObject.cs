@@ -78,13 +78,13 @@ namespace ClonerMetro.AutoUpdate
             string result = string.Empty;
             try
             {
-                using (FileStream otherLangFile = new FileStream(filePath, FileMode.Open))
+                using (FileStream xmlFile = new FileStream(filePath, FileMode.Open))
                 {
-                    if (otherLangFile != null)
+                    if (xmlFile != null)
                     {
                         XmlDocument doc = new XmlDocument();
                         doc.XmlResolver = null;
-                        doc.Load(otherLangFile);
+                        doc.Load(xmlFile);
                         result = doc.SelectSingleNode("//UpdaterInfoFile/body/Common/http").InnerText;
                         result += doc.SelectSingleNode("//UpdaterInfoFile/body/Common/file").InnerText;
                     }
@@ -102,13 +102,13 @@ namespace ClonerMetro.AutoUpdate
             VersionUpdate versionUpdate = null;
             try
             {
-                using (FileStream otherLangFile = new FileStream(filePath, FileMode.Open))
+                using (FileStream xmlFile = new FileStream(filePath, FileMode.Open))
                 {
-                    if (otherLangFile != null)
+                    if (xmlFile != null)
                     {
                         XmlDocument doc = new XmlDocument();
                         doc.XmlResolver = null;
-                        doc.Load(otherLangFile);
+                        doc.Load(xmlFile);
                         FilesNeedToUpdate fileNeedToUpdate = new FilesNeedToUpdate();
                         fileNeedToUpdate.FileName = doc.SelectSingleNode("//UpdaterInfoFile/body/App_manager/file").InnerText;
                         fileNeedToUpdate.File_URL = doc.SelectSingleNode("//UpdaterInfoFile/body/App_manager/http").InnerText

@@ -42,11 +42,11 @@ namespace ClonerMetro.Common.Downloader
                 {
                     if (Utilities.IsWellFormedUriString(url))
                     {
-                        ServerConnectionInfo serverConnectionInfo1 = ServersConnected.GetServerConnectionInfo(url, username, password);
-                        if (serverConnectionInfo1 != null)
+                        ServerConnectionInfo savedConnectionInfo = ServersConnected.GetServerConnectionInfo(url, username, password);
+                        if (savedConnectionInfo != null)
                         {
-                            username = serverConnectionInfo1.UserName;
-                            password = serverConnectionInfo1.Password;
+                            username = savedConnectionInfo.UserName;
+                            password = savedConnectionInfo.Password;
                         }
                     }
                 }

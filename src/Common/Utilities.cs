@@ -44,14 +44,14 @@ namespace ClonerMetro.Common
         public static IPEndPoint ParseHostPort(string hostPort)
         {
             IPAddress address;
-            if (IPAddress.TryParse(hostPort, out address))
+            if (IPAddress.TryParse(hostPort, out address) && !hostPort.StartsWith("["))
             {
                 return new IPEndPoint(address, 0);
             }
             Uri uri;
             if (Uri.TryCreate("http://" + hostPort, UriKind.Absolute, out uri) && IPAddress.TryParse(uri.DnsSafeHost, out address))
             {
-                return new IPEndPoint(address, uri.IsDefaultPort ? 0 : uri.Port);
+                return new IPEndPoint(address, hostPort.LastIndexOf(':') > hostPort.LastIndexOf(']') ? uri.Port : 0);
             }
             return null;
         }

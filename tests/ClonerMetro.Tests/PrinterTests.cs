@@ -71,6 +71,13 @@ namespace ClonerMetro.Tests
             Assert.Null(printer.currentPrinterInfo);
         }
 
+        [Fact]
+        public void ParseHostPort_KeepsThePortGivenWithAnIPv6Address()
+        {
+            Assert.Equal(8080, Common.Utilities.ParseHostPort("[::1]:8080").Port);
+            Assert.Equal(0, Common.Utilities.ParseHostPort("[::1]").Port);
+        }
+
         [Theory]
         [InlineData("Torritix 2665dnf; Net 95.21, ESS 1.2.3, EC 2.1", "", "1.2.3")]
         [InlineData("M181; Net 1.0, Controller 20150328", "", "20150328")]

@@ -135,7 +135,7 @@ namespace ClonerMetro.Common.JSon
                     string fileType = ".ico";
                     if (fileNameArr != null && fileNameArr.Length > 1)
                     {
-                        fileType = "." + fileNameArr[1];
+                        fileType = "." + fileNameArr[fileNameArr.Length - 1];
                     }
 
                     string folderPathModule = System.IO.Path.Combine(folderPath, ID);
@@ -194,7 +194,7 @@ namespace ClonerMetro.Common.JSon
                         string fileType = ".exe";
                         if (fileNameArr != null && fileNameArr.Length > 1)
                         {
-                            fileType = "." + fileNameArr[1];
+                            fileType = "." + fileNameArr[fileNameArr.Length - 1];
                         }
 
                         string folderPathModule = System.IO.Path.Combine(folderPath, ID);

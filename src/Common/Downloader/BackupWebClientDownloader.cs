@@ -29,7 +29,7 @@ namespace ClonerMetro.Common.Downloader
                     throw new FileNotExistInLocalException("Folder path is null or empty");
                 if (string.IsNullOrEmpty(fileName))
                     throw new FileNotExistInLocalException("File name is null or empty");
-                if ((folderPath != this.folderPath) || (fileName != this.fileName))
+                if ((folderPath != this.folderPath) || (fileName != this.fileName) || (timeoutType != this.timeoutType))
                     handlerChain.Clear();
                 if (string.IsNullOrEmpty(username) && string.IsNullOrEmpty(password))
                 {

@@ -50,7 +50,7 @@ namespace ClonerMetro.Common.Downloader
                         }
                     }
                 }
-                if ((folderPath != this.folderPath) || (fileName != this.fileName))
+                if ((folderPath != this.folderPath) || (fileName != this.fileName) || (serverType != this.serverType) || (timeoutType != this.timeoutType))
                     handlerChain.Clear();
                 this.username = username;
                 this.password = password;

@@ -101,7 +101,7 @@ namespace ClonerMetro.Common.Downloader
                                         else
                                         {
                                             result = false;
-                                            isNeedToDownloadStatus = DownloadResult.FileNotNeedToBeDownload;
+                                            isNeedToDownloadStatus = DownloadResult.False;
                                         }
                                     }
                                     else//request again new server location
@@ -112,7 +112,7 @@ namespace ClonerMetro.Common.Downloader
                                 else
                                 {
                                     result = false;
-                                    isNeedToDownloadStatus = DownloadResult.FileNotNeedToBeDownload;
+                                    isNeedToDownloadStatus = DownloadResult.False;
                                 }
                             }
                             else if (responseHEAD.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
@@ -134,7 +134,7 @@ namespace ClonerMetro.Common.Downloader
                                 else
                                 {
                                     result = false;
-                                    isNeedToDownloadStatus = DownloadResult.FileNotNeedToBeDownload;
+                                    isNeedToDownloadStatus = DownloadResult.False;
                                 }
                             }
 

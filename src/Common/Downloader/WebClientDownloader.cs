@@ -88,7 +88,8 @@ namespace ClonerMetro.Common.Downloader
                     }
                     else
                     {
-                        currentStepStatus = DownloadResult.False;
+                        if (currentStepStatus != DownloadResult.FileNotNeedToBeDownload)
+                            currentStepStatus = DownloadResult.False;
                         break;   
                     }
                 }

@@ -77,7 +77,7 @@ namespace ClonerMetro.Common.Downloader
                                 var newLocation = responseHEAD.Headers["Location"];
                                 if (!string.IsNullOrEmpty(newLocation))
                                 {
-                                    return IsNeedToDownLoad(newLocation,userName, password, out isNeedToDownloadStatus, out outUrl, out outUserName, out outPassword);
+                                    return IsNeedToDownLoad(new Uri(responseHEAD.ResponseUri, newLocation).AbsoluteUri,userName, password, out isNeedToDownloadStatus, out outUrl, out outUserName, out outPassword);
                                 }
                                 else
                                 {

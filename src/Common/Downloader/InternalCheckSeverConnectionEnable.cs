@@ -126,7 +126,7 @@ namespace ClonerMetro.Common.Downloader
 
                             if (!string.IsNullOrEmpty(redirectURL))
                             {
-                                return ProcessCheckConnectionWhenDownload(redirectURL, userName, password, out connectionStatus, out outUrl, out outUsername, out outPassword);
+                                return ProcessCheckConnectionWhenDownload(new Uri(webResponse.ResponseUri, redirectURL).AbsoluteUri, userName, password, out connectionStatus, out outUrl, out outUsername, out outPassword);
                             }
                             else
                             {

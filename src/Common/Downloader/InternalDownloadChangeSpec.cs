@@ -90,7 +90,7 @@ namespace ClonerMetro.Common.Downloader
 
                                 if (!string.IsNullOrEmpty(newLocation))
                                 {
-                                    return ProcessDownload(newLocation, userName, password, out downloadStatus, out outUrl, out outUserName, out outPassword);
+                                    return ProcessDownload(new Uri(webResponse.ResponseUri, newLocation).AbsoluteUri, userName, password, out downloadStatus, out outUrl, out outUserName, out outPassword);
                                 }
                                 else
                                 {

@@ -38,7 +38,7 @@ namespace ClonerMetro.Common
         }
 
         /// <summary>
-        /// Parse "address[:port]" (IPv4, IPv6 with or without [], port 0 when not given)
+        /// Parse "address[:port]" (IPv4, IPv6 with or without [], port 0 when not given or the default 80)
         /// </summary>
         /// <returns>null when the address is not an IP address</returns>
         public static IPEndPoint ParseHostPort(string hostPort)
@@ -51,7 +51,7 @@ namespace ClonerMetro.Common
             Uri uri;
             if (Uri.TryCreate("http://" + hostPort, UriKind.Absolute, out uri) && IPAddress.TryParse(uri.DnsSafeHost, out address))
             {
-                return new IPEndPoint(address, hostPort.LastIndexOf(':') > hostPort.LastIndexOf(']') ? uri.Port : 0);
+                return new IPEndPoint(address, uri.IsDefaultPort ? 0 : uri.Port);
             }
             return null;
         }

@@ -41,6 +41,23 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void WidgetFiles_KeepTheTypeAfterTheLastDot_AndAreNotFetchedAgainWhenUpToDate()
+        {
+            StandIn.Settings();
+            string repository = StandIn.Temp();
+            File.WriteAllText(Path.Combine(repository, "icon.v2.png"), "icon");
+            File.WriteAllText(Path.Combine(repository, "widget.v2.wgt"), "widget");
+            using (StandIn.Repository(repository))
+            {
+                WidgetAppInfo info = new WidgetAppInfo { ID = "DOTTED01", Icon_URL = "http://127.0.0.1:8000/icon.v2.png", Widget_URL = "http://127.0.0.1:8000/widget.v2.wgt" };
+                Assert.Equal(".png", Path.GetExtension(info.Icon_LocalPath));
+                Assert.Equal(".wgt", Path.GetExtension(info.Widget_LocalPath));
+                Assert.Equal(Common.Downloader.DownloadResult.FileNotNeedToBeDownload, new Common.Downloader.DownloadFactory().CreateDownloader().DownloadFile(info.Widget_URL,
+                    Path.GetDirectoryName(info.Widget_LocalPath), Path.GetFileName(info.Widget_LocalPath), null, null, Common.Downloader.ServerType.Repository, Common.Downloader.TimeoutType.WidgetRepositoryAccessTimeout));
+            }
+        }
+
+        [Fact]
         public void CheckNewVersion_OffersOnlyANewerVersion()
         {
             StandIn.Settings();

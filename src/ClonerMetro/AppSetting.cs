@@ -349,15 +349,21 @@ namespace ClonerMetro
 
                 // default username
                 gsDefaultUsername = IniSetting.GetSetting(initialSectionGeneral, initialKeyDefaultUsername, gAppSettingFile);
-
-                if (!isFileDebug && File.Exists(gAppSettingFile))
-                {
-                    File.Delete(gAppSettingFile);
-                }
             }
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                if (gAppSettingFile != gAppSettingFileDebug && File.Exists(gAppSettingFile))
+                {
+                    File.Delete(gAppSettingFile);
+                }
+                if (Directory.Exists(gAppLocalFolderIniTmpPath))
+                {
+                    Directory.Delete(gAppLocalFolderIniTmpPath, true);
+                }
             }
             return true;
         }

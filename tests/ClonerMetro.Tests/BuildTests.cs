@@ -35,6 +35,30 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void InitSetting_FromTheEncodedFile_LeavesNoDecodedCopyNorTempFolder()
+        {
+            string encode = AppSetting.gAppSettingFileEncode, local = AppSetting.gAppLocalFolder;
+            string folder = StandIn.Temp();
+            AppSetting.gAppSettingFileDebug = Path.Combine(folder, "none.ini");
+            AppSetting.gAppSettingFileEncode = Path.Combine(folder, AppSetting._SETTING_FILE);
+            AppSetting.gAppLocalFolder = folder;
+            foreach (string key in new[] { "MibCommunity", "NoSuchKey" })
+            {
+                string plain = SettingsWithout(key);
+                File.WriteAllLines(plain, File.ReadAllLines(plain).Select(l => l.StartsWith("AppDataFolder=") ? "AppDataFolder=" + folder : l));
+                NativeMethods.DecodeXMLFile(plain, AppSetting.gAppSettingFileEncode);
+                Assert.Equal(key == "NoSuchKey", AppSetting.InitSetting());
+                Assert.Equal(new[] { AppSetting.gAppSettingFileEncode }, Directory.GetFileSystemEntries(folder));
+            }
+            File.Delete(AppSetting.gAppSettingFileEncode);
+            Assert.False(AppSetting.InitSetting());
+            Assert.Empty(Directory.GetFileSystemEntries(folder));
+            AppSetting.gAppSettingFileEncode = encode;
+            AppSetting.gAppLocalFolder = local;
+            StandIn.Settings();
+        }
+
+        [Fact]
         public void PrinterData_IsKeptEncodedAcrossInitSetting()
         {
             AppSetting.gsAppDataFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;

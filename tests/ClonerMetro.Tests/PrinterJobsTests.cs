@@ -162,6 +162,9 @@ namespace ClonerMetro.Tests
                 UpdateFirmware.ip = "127.0.0.29";
                 UpdateFirmware.ExtractFirmware();
                 Assert.Equal(APP_ERROR.APP_NO_ERROR, UpdateFirmware.getFirmware_result);
+                UpdateFirmware.filePath = AppSetting.gsTempAppDataFolder + "\\Torritix2665dnf_ESS120.exe";
+                UpdateFirmware.RunUpdate();
+                Assert.Equal(APP_ERROR.APP_ERR_FAIL_GET_FIRMWARE, UpdateFirmware.getFirmware_result);
 
                 StringBuilder mac = new StringBuilder(3100), oid = new StringBuilder(3100), descr = new StringBuilder(3100), name = new StringBuilder(3100);
                 StringBuilder location = new StringBuilder(3100), hrDescr = new StringBuilder(3100);

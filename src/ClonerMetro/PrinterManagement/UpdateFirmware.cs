@@ -74,6 +74,10 @@ namespace ClonerMetro.PrinterManagement
                     getFirmware_result = APP_ERROR.APP_NO_ERROR;
                 }
             }
+            else
+            {
+                getFirmware_result = APP_ERROR.APP_ERR_FAIL_GET_FIRMWARE;
+            }
         }
         private static string GetFile(string dirPath, string extension)
         {

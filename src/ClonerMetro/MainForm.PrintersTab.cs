@@ -634,8 +634,8 @@ namespace ClonerMetro
                     {
                         long fwVersionPrinter;
                         long fwVersionServer;
-                        Boolean bFwVersionPrinterIsNumber = long.TryParse(fwVersion.Replace(".", ""), out fwVersionPrinter);
-                        Boolean bFwVersionServerIsNumber = long.TryParse(GetFWServer.fwObject.FWVersion.Replace(".", ""), out fwVersionServer);
+                        Boolean bFwVersionPrinterIsNumber = long.TryParse(string.Concat(fwVersion.Split('.').Select(t => t.PadLeft(4, '0'))), out fwVersionPrinter);
+                        Boolean bFwVersionServerIsNumber = long.TryParse(string.Concat(GetFWServer.fwObject.FWVersion.Split('.').Select(t => t.PadLeft(4, '0'))), out fwVersionServer);
                         if (bFwVersionPrinterIsNumber)
                         {
                             if (bFwVersionServerIsNumber && (fwVersionPrinter < fwVersionServer))

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
 using ClonerMetro.Common;
@@ -136,6 +137,24 @@ namespace ClonerMetro.Tests
 
                 // A's saved ID and passcode are found by its own address, not by 127.0.0.250's
                 Assert.Equal(DownloadResult.Successfully, downloader.DownloadFile("http://127.0.0.25/data/data0006.bin", folder, "A.bin", null, null, ServerType.Printer, TimeoutType.BackupTimeout));
+            }
+        }
+
+        [Fact]
+        public void PrinterInfo_OffersTheFirmwareUpdate_WhenThePrintersVersionIsOlder()
+        {
+            StandIn.Settings();
+            PrinterData.gPrinterList = new List<PRINT_SETTING> { new PRINT_SETTING { ipv4Address = "127.0.0.31", macAddress = "001122334455", sysOID = "1.3.6.1.4.1.2699.1.2", sysName = "Printer-A" } };
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            System.GC.SuppressFinalize(form);
+            typeof(MainForm).GetField("mreThreadGetPrinterInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new ManualResetEvent(true));
+            MainFormField("gThreadGetPrinterInfo_Index", 0);
+            using (StandIn.Repository())
+            using (StandIn.Printer("127.0.0.31", "Printer-A", "--descr \"Torritix 2665dnf; Net 95.21, ESS 1.0.10, EC 2.1\""))
+            {
+                MainFormField("gThreadGetPrinterInfo_Result", APP_ERROR.APP_NO_ERROR);
+                typeof(MainForm).GetMethod("ThreadFunc_GetPrinterInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+                Assert.Equal(APP_ERROR.APP_MSG_PRINTER_LIST_PRN_FW_NEED_UPDATE, MainFormField("gThreadGetPrinterInfo_Result"));
             }
         }
 

@@ -1861,9 +1861,15 @@ namespace ClonerMetro
             int timeInterval = 0;
             int.TryParse(AppSetting.gAppSetting.timeWaitActionWidget, out timeInterval);
 
-            System.Threading.Thread.Sleep(timeInterval);
+            int itemIndex = gThreadGetPrinterInfo_Index;
             timeTick_waitRespond = 0;
-            this.timer_printerRespondAfterUpdate.Start();
+            System.Threading.Tasks.Task.Delay(timeInterval).ContinueWith(t =>
+            {
+                if (itemIndex == gThreadGetPrinterInfo_Index)
+                {
+                    this.timer_printerRespondAfterUpdate.Start();
+                }
+            }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
         }
         
         private void timer_printerRespondAfterUpdate_Tick(object sender, EventArgs e)

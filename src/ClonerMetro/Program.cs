@@ -52,7 +52,10 @@ namespace ClonerMetro
             }
 
             int maxSize = 1;
-            int.TryParse(AppSetting.gAppSetting.maxSizeFileLog, out maxSize);
+            if (!int.TryParse(AppSetting.gAppSetting.maxSizeFileLog, out maxSize))
+            {
+                maxSize = 1;
+            }
             
             Common.Logger.TraceLog.FileStreamWithBackup fileStream = new FileStreamWithBackup(AppSetting.gsFilePathOfLoggerFile, maxSize, 10, FileMode.Append);
             Common.Logger.TraceLog.TextWriterTraceListenerWithTime fileTraceListener = new Common.Logger.TraceLog.TextWriterTraceListenerWithTime(fileStream);

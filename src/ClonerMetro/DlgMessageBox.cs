@@ -17,6 +17,11 @@ namespace ClonerMetro
         private BackGroundFormOfMessageBox backgroundForm = null;
 
         /// <summary>
+        /// Control that the messagebox is shown relative to, null when it is shown to center screen
+        /// </summary>
+        private Control parrentControl = null;
+
+        /// <summary>
         /// Buttons of messagebox
         /// </summary>
         public enum enumMessageButton
@@ -55,6 +60,7 @@ namespace ClonerMetro
         public DlgMessageBox(Control parrent)
         {
             InitializeComponent();
+            parrentControl = parrent;
             Screen currentScreen = Screen.FromControl(parrent);
             if (currentScreen == null)
             {
@@ -119,7 +125,7 @@ namespace ClonerMetro
 
         private void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
         {
-            this.Width = Screen.PrimaryScreen.WorkingArea.Width;
+            this.Width = parrentControl == null ? Screen.PrimaryScreen.WorkingArea.Width : parrentControl.Width;
             this.pnlButton.Location = new System.Drawing.Point(this.Width / 2, this.pnlButton.Location.Y);
             this.lblText.Location = new System.Drawing.Point(this.Width / 2 - this.lblText.Width / 2, this.lblText.Location.Y);
             this.Refresh();
@@ -322,12 +328,14 @@ namespace ClonerMetro
         /// <param name="messageButton">button or buttons are include in message box</param>
         public static DialogResult Show(string messageText, enumMessageButton messageButton)
         {
-            DlgMessageBox dlgMessagebox = new DlgMessageBox();
-            dlgMessagebox.setMessage(messageText);
-            dlgMessagebox.AddButton(messageButton);
-            dlgMessagebox.TopMost = true;
-            Hook.KBHook.SetWindowsHookEx();
-            return dlgMessagebox.ShowDialog();
+            using (DlgMessageBox dlgMessagebox = new DlgMessageBox())
+            {
+                dlgMessagebox.setMessage(messageText);
+                dlgMessagebox.AddButton(messageButton);
+                dlgMessagebox.TopMost = true;
+                Hook.KBHook.SetWindowsHookEx();
+                return dlgMessagebox.ShowDialog();
+            }
         }
 
         /// <summary>
@@ -338,11 +346,13 @@ namespace ClonerMetro
         /// <param name="parrent">parrent form of dialog</param>
         public static DialogResult Show(string messageText, enumMessageButton messageButton, Control parrent)
         {
-            DlgMessageBox dlgMessagebox = new DlgMessageBox(parrent);
-            dlgMessagebox.setMessage(messageText);
-            dlgMessagebox.AddButton(messageButton);
-            Hook.KBHook.SetWindowsHookEx();
-            return dlgMessagebox.ShowDialog(parrent);
+            using (DlgMessageBox dlgMessagebox = new DlgMessageBox(parrent))
+            {
+                dlgMessagebox.setMessage(messageText);
+                dlgMessagebox.AddButton(messageButton);
+                Hook.KBHook.SetWindowsHookEx();
+                return dlgMessagebox.ShowDialog(parrent);
+            }
         }
 
         /// <summary>

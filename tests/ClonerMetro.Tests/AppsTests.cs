@@ -93,6 +93,34 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void DlgMessageBox_KeepsItsParentsWidth_AndIsReleasedWhenClosed()
+        {
+            StandIn.Texts();
+            List<DlgMessageBox> shown = new List<DlgMessageBox>();
+            List<int> widths = new List<int>();
+            using (Form parent = new Form { Width = 400 })
+            using (Timer answer = new Timer { Interval = 100 })
+            {
+                // the display settings change while each one is open, then OK
+                answer.Tick += (s, e) =>
+                {
+                    foreach (DlgMessageBox box in Application.OpenForms.OfType<DlgMessageBox>().Where(t => t.DialogResult == DialogResult.None).ToList())
+                    {
+                        typeof(DlgMessageBox).GetMethod("SystemEvents_DisplaySettingsChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { null, System.EventArgs.Empty });
+                        shown.Add(box);
+                        widths.Add(box.Width);
+                        box.DialogResult = DialogResult.OK;
+                    }
+                };
+                answer.Start();
+                DlgMessageBox.Show("first", DlgMessageBox.enumMessageButton.OK, parent);
+                DlgMessageBox.Show("second", DlgMessageBox.enumMessageButton.OK);
+            }
+            Assert.Equal(new[] { 400, Screen.PrimaryScreen.WorkingArea.Width }, widths);
+            Assert.All(shown, t => Assert.True(t.IsDisposed));
+        }
+
+        [Fact]
         public void DlgAppOverView_ShowsTheWidgetsLongDescriptionVersionAndCopyright()
         {
             StandIn.Settings();

@@ -845,19 +845,23 @@ namespace ClonerMetro
 				{
 					mDetail_Name [ i ] = new Label( );
 					mDetail_Name [ i ].AutoSize = false;
+					mDetail_Name[ i ].Font = new Font( "Museo Sans For Torritix", 12f );
 					mPanel.Controls.Add( mDetail_Name [ i ] );
 
 					mDetail_Model [ i ] = new Label( );
 					mDetail_Model [ i ].AutoSize = false;
+					mDetail_Model[ i ].Font = new Font( "Museo Sans For Torritix", 12f );
 					mPanel.Controls.Add( mDetail_Model [ i ] );
 
 					mDetail_IP [ i ] = new Label( );
 					mDetail_IP [ i ].AutoSize = false;
+					mDetail_IP[ i ].Font = new Font( "Museo Sans For Torritix", 12f );
 					mPanel.Controls.Add( mDetail_IP [ i ] );
 
 					mDetail_Add [ i ] = new ButtonMetro( );
 					mDetail_Add [ i ].Text = sText;
 					mDetail_Add [ i ].TabStop = false;
+					mDetail_Add[ i ].Font = new Font( "Museo Sans For Torritix", 10f );
 					mPanel.Controls.Add( mDetail_Add [ i ] );
 
 					if ( _eventHandler_AddPrinter == null )
@@ -869,7 +873,6 @@ namespace ClonerMetro
 				}
 				mDetail_Name[ i ].Location = new Point(lable_PrinterName.Location.X - mPanel.Location.X, _DETAIL_TOP_GAP + i * 60);
 				mDetail_Name[ i ].Size = new Size(label_ModelNumber.Location.X - lable_PrinterName.Location.X, _DETAIL_EDIT_HEIGHT);
-				mDetail_Name[ i ].Font = new Font( "Museo Sans For Torritix", 12f );
 				ClonerMetro.Common.ManagerFont.ApplyFont( "Museo Sans For Torritix", mDetail_Name [ i ]);
 				mDetail_Name [ i ].ForeColor = Color.FromArgb( 68, 68, 68 );
 				mDetail_Name [ i ].Show( );
@@ -877,7 +880,6 @@ namespace ClonerMetro
 
 				mDetail_Model[ i ].Location = new Point(label_ModelNumber.Location.X - mPanel.Location.X, _DETAIL_TOP_GAP + i * 60);
 				mDetail_Model[ i ].Size = new Size(label_IPAddress.Location.X - label_ModelNumber.Location.X, _DETAIL_EDIT_HEIGHT);
-				mDetail_Model[ i ].Font = new Font( "Museo Sans For Torritix", 12f );
 				ClonerMetro.Common.ManagerFont.ApplyFont( "Museo Sans For Torritix", mDetail_Model [ i ]);
 				mDetail_Model [ i ].ForeColor = Color.FromArgb( 68, 68, 68 );
 				mDetail_Model [ i ].Show( );
@@ -898,14 +900,12 @@ namespace ClonerMetro
 
 				mDetail_IP[ i ].Location = new Point(label_IPAddress.Location.X - mPanel.Location.X, _DETAIL_TOP_GAP + i * 60);
 				mDetail_IP[ i ].Size = new Size(btn_AddSample.Location.X - label_IPAddress.Location.X, _DETAIL_EDIT_HEIGHT);
-				mDetail_IP[ i ].Font = new Font( "Museo Sans For Torritix", 12f );
 				ClonerMetro.Common.ManagerFont.ApplyFont( "Museo Sans For Torritix", mDetail_IP [ i ]);
 				mDetail_IP [ i ].ForeColor = Color.FromArgb( 68, 68, 68 );
 				mDetail_IP [ i ].Show( );
 				mDetail_IP [ i ].Text =  sIP + ( !string.IsNullOrEmpty( gCurrentSearchPrinterList [ i ].port ) ? ( ":" + gCurrentSearchPrinterList [ i ].port ) : string.Empty );
 				mDetail_Add[ i ].Location = new Point(btn_AddSample.Location.X - mPanel.Location.X, _DETAIL_TOP_GAP + i * 60 - 4);
 				mDetail_Add[ i ].Size = btn_AddSample.Size;
-				mDetail_Add[ i ].Font = new Font( "Museo Sans For Torritix", 10f );
 				ClonerMetro.Common.ManagerFont.ApplyFont("Museo Sans For Torritix", mDetail_Add[i]);
 
 				mDetail_Add [ i ].ForeColor = Color.FromArgb( 255, 255, 255 );

@@ -54,6 +54,23 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void DlgAddPrinter_KeepsTheFontsOfItsResultRowsAcrossRefreshes()
+        {
+            StandIn.Settings();
+            StandIn.Texts();
+            DlgAddPrinter.gCurrentSearchPrinterList = new System.Collections.Generic.List<PRINT_SETTING> { new PRINT_SETTING { sysName = "Printer-A", sysDescr = "Torritix 2665dnf", ipv4Address = "127.0.0.2" } };
+            using (DlgAddPrinter dialog = new DlgAddPrinter())
+            {
+                MethodInfo update = typeof(DlgAddPrinter).GetMethod("UpdateSearchResult", BindingFlags.NonPublic | BindingFlags.Instance);
+                update.Invoke(dialog, null);
+                Label name = ((Label[])typeof(DlgAddPrinter).GetField("mDetail_Name", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog))[0];
+                Font first = name.Font;
+                update.Invoke(dialog, null);
+                Assert.Same(first, name.Font);
+            }
+        }
+
+        [Fact]
         public void GetPrinterInfoFromDataFile_ReadsTheWidgetList_OrLeavesItNull()
         {
             StandIn.Settings();

@@ -108,13 +108,16 @@ namespace ClonerMetro
                 }
                 Font curFont = lb_AppName.Font;
                 lb_AppName.Font = new Font(curFont.FontFamily, curFont.SizeInPoints * fScale, curFont.Style, GraphicsUnit.Point, curFont.GdiCharSet, curFont.GdiVerticalFont);
+                curFont.Dispose();
                 curFont = lb_LongDescr.Font;
                 lb_LongDescr.Font = new Font(curFont.FontFamily, curFont.SizeInPoints * fScale, curFont.Style, GraphicsUnit.Point, curFont.GdiCharSet, curFont.GdiVerticalFont);
+                curFont.Dispose();
 
                 lb_LongDescr.MaximumSize = new Size(this.ClientRectangle.Right - lb_LongDescr.Left, this.ClientRectangle.Bottom - lb_LongDescr.Top);
 
                 curFont = lb_AppNameOnPic.Font;
                 lb_AppNameOnPic.Font = new Font(curFont.FontFamily, curFont.SizeInPoints * fScale, curFont.Style, GraphicsUnit.Point, curFont.GdiCharSet, curFont.GdiVerticalFont);
+                curFont.Dispose();
             }
             else
             {

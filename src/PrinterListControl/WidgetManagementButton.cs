@@ -165,10 +165,12 @@ namespace ClonerMetro.PrinterListControl
                 Font fontTempTextName = lb_AppName.Font;
                 lb_AppName.Font = new Font(fontTempTextName.FontFamily, fontTempTextName.SizeInPoints * scale,
                     fontTempTextName.Style, GraphicsUnit.Point, fontTempTextName.GdiCharSet, fontTempTextName.GdiVerticalFont);
+                fontTempTextName.Dispose();
 
                 fontTempTextName = lblInstallUninstall.Font;
                 lblInstallUninstall.Font = new Font(fontTempTextName.FontFamily, fontTempTextName.SizeInPoints * scale,
                     fontTempTextName.Style, GraphicsUnit.Point, fontTempTextName.GdiCharSet, fontTempTextName.GdiVerticalFont);
+                fontTempTextName.Dispose();
 
                 //Update va NeedUpdateFW ko duoc su dung cho Printer Mode
                 lblNeedUpdateFW.Visible = false;
@@ -229,18 +231,22 @@ namespace ClonerMetro.PrinterListControl
                 Font fontTempTextName = lb_AppName.Font;
                 lb_AppName.Font = new Font(fontTempTextName.FontFamily, fontTempTextName.SizeInPoints * scale,
                     fontTempTextName.Style, GraphicsUnit.Point, fontTempTextName.GdiCharSet, fontTempTextName.GdiVerticalFont);
+                fontTempTextName.Dispose();
 
                 fontTempTextName = lblInstallUninstall.Font;
                 lblInstallUninstall.Font = new Font(fontTempTextName.FontFamily, fontTempTextName.SizeInPoints * scale,
                     fontTempTextName.Style, GraphicsUnit.Point, fontTempTextName.GdiCharSet, fontTempTextName.GdiVerticalFont);
+                fontTempTextName.Dispose();
 
                 fontTempTextName = lblUpdate.Font;
                 lblUpdate.Font = new Font(fontTempTextName.FontFamily, fontTempTextName.SizeInPoints * scale,
                     fontTempTextName.Style, GraphicsUnit.Point, fontTempTextName.GdiCharSet, fontTempTextName.GdiVerticalFont);
+                fontTempTextName.Dispose();
 
                 fontTempTextName = lblNeedUpdateFW.Font;
                 lblNeedUpdateFW.Font = new Font(fontTempTextName.FontFamily, fontTempTextName.SizeInPoints * scale,
                     fontTempTextName.Style, GraphicsUnit.Point, fontTempTextName.GdiCharSet, fontTempTextName.GdiVerticalFont);
+                fontTempTextName.Dispose();
 
                 sLocalize = Localize.GetLocalize("IDS_BTN_PRINTERLIST_UPDATE");
                 if (!String.IsNullOrEmpty(sLocalize))

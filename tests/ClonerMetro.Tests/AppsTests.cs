@@ -133,6 +133,12 @@ namespace ClonerMetro.Tests
                 Assert.Contains("Scans a document and sends it as an e-mail attachment.", texts);
                 Assert.Contains("1.2.0", texts);
                 Assert.Contains("(c) Torritix stand-in", texts);
+
+                // showing it again releases the fonts of the first showing
+                Label name = (Label)typeof(WidgetButton).GetField("lb_AppName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(typeof(DlgAppOverView).GetField("widgetButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog));
+                System.Drawing.Font first = name.Font;
+                dialog.SetWidgetId("SCANMAIL");
+                Assert.Throws<System.ArgumentException>(() => first.GetHeight());
             }
         }
     }

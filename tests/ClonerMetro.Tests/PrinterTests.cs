@@ -138,11 +138,14 @@ namespace ClonerMetro.Tests
             using (WidgetManagementButton button = new WidgetManagementButton { widgetMode = WIDGET_MODE.WIDGET_SERVER, SVWGItem = new WidgetAppInfo { ID = "WEATHER1", Icon_LocalPath = icon } })
             {
                 PictureBox picture = (PictureBox)typeof(WidgetManagementButton).GetField("picBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
+                Label name = (Label)typeof(WidgetManagementButton).GetField("lb_AppName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
                 button.SetScale(1);
                 Image first = picture.Image;
+                Font firstFont = name.Font;
                 button.SetScale(1);
                 Assert.NotSame(first, picture.Image);
                 Assert.Throws<ArgumentException>(() => first.Width);
+                Assert.Throws<ArgumentException>(() => firstFont.GetHeight());
             }
         }
     }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
 using ClonerMetro.Common;
@@ -140,6 +141,24 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void PrinterInfo_OffersTheFirmwareUpdate_WhenThePrintersVersionIsOlder()
+        {
+            StandIn.Settings();
+            PrinterData.gPrinterList = new List<PRINT_SETTING> { new PRINT_SETTING { ipv4Address = "127.0.0.31", macAddress = "001122334455", sysOID = "1.3.6.1.4.1.2699.1.2", sysName = "Printer-A" } };
+            MainForm form = (MainForm)FormatterServices.GetUninitializedObject(typeof(MainForm));
+            System.GC.SuppressFinalize(form);
+            typeof(MainForm).GetField("mreThreadGetPrinterInfo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new ManualResetEvent(true));
+            MainFormField("gThreadGetPrinterInfo_Index", 0);
+            using (StandIn.Repository())
+            using (StandIn.Printer("127.0.0.31", "Printer-A", "--descr \"Torritix 2665dnf; Net 95.21, ESS 1.0.10, EC 2.1\""))
+            {
+                MainFormField("gThreadGetPrinterInfo_Result", APP_ERROR.APP_NO_ERROR);
+                typeof(MainForm).GetMethod("ThreadFunc_GetPrinterInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+                Assert.Equal(APP_ERROR.APP_MSG_PRINTER_LIST_PRN_FW_NEED_UPDATE, MainFormField("gThreadGetPrinterInfo_Result"));
+            }
+        }
+
+        [Fact]
         public void UpdateFirmware_RunsTheRepositorysPackage_AndThePrinterReportsItsVersion()
         {
             StandIn.Settings();
@@ -162,6 +181,9 @@ namespace ClonerMetro.Tests
                 UpdateFirmware.ip = "127.0.0.29";
                 UpdateFirmware.ExtractFirmware();
                 Assert.Equal(APP_ERROR.APP_NO_ERROR, UpdateFirmware.getFirmware_result);
+                UpdateFirmware.filePath = AppSetting.gsTempAppDataFolder + "\\Torritix2665dnf_ESS120.exe";
+                UpdateFirmware.RunUpdate();
+                Assert.Equal(APP_ERROR.APP_ERR_FAIL_GET_FIRMWARE, UpdateFirmware.getFirmware_result);
 
                 StringBuilder mac = new StringBuilder(3100), oid = new StringBuilder(3100), descr = new StringBuilder(3100), name = new StringBuilder(3100);
                 StringBuilder location = new StringBuilder(3100), hrDescr = new StringBuilder(3100);

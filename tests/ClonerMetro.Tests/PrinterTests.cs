@@ -54,6 +54,23 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void DlgAddPrinter_KeepsTheFontsOfItsResultRowsAcrossRefreshes()
+        {
+            StandIn.Settings();
+            StandIn.Texts();
+            DlgAddPrinter.gCurrentSearchPrinterList = new System.Collections.Generic.List<PRINT_SETTING> { new PRINT_SETTING { sysName = "Printer-A", sysDescr = "Torritix 2665dnf", ipv4Address = "127.0.0.2" } };
+            using (DlgAddPrinter dialog = new DlgAddPrinter())
+            {
+                MethodInfo update = typeof(DlgAddPrinter).GetMethod("UpdateSearchResult", BindingFlags.NonPublic | BindingFlags.Instance);
+                update.Invoke(dialog, null);
+                Label name = ((Label[])typeof(DlgAddPrinter).GetField("mDetail_Name", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog))[0];
+                Font first = name.Font;
+                update.Invoke(dialog, null);
+                Assert.Same(first, name.Font);
+            }
+        }
+
+        [Fact]
         public void GetPrinterInfoFromDataFile_ReadsTheWidgetList_OrLeavesItNull()
         {
             StandIn.Settings();
@@ -128,11 +145,14 @@ namespace ClonerMetro.Tests
             using (WidgetManagementButton button = new WidgetManagementButton { widgetMode = WIDGET_MODE.WIDGET_SERVER, SVWGItem = new WidgetAppInfo { ID = "WEATHER1", Icon_LocalPath = icon } })
             {
                 PictureBox picture = (PictureBox)typeof(WidgetManagementButton).GetField("picBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
+                Label name = (Label)typeof(WidgetManagementButton).GetField("lb_AppName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
                 button.SetScale(1);
                 Image first = picture.Image;
+                Font firstFont = name.Font;
                 button.SetScale(1);
                 Assert.NotSame(first, picture.Image);
                 Assert.Throws<ArgumentException>(() => first.Width);
+                Assert.Throws<ArgumentException>(() => firstFont.GetHeight());
             }
         }
     }

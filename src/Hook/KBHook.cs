@@ -105,10 +105,10 @@ namespace ClonerMetro.Hook
         public static void SetWindowsHookEx()
         {
             ProcessModule objCurrentModule = Process.GetCurrentProcess().MainModule; //Get Current Module
-            objKeyboardProcess = new LowLevelKeyboardProc(captureKey);
 
             if (ptrHook == IntPtr.Zero)
             {
+                objKeyboardProcess = new LowLevelKeyboardProc(captureKey);
                 ptrHook = SetWindowsHookEx(WH_KEYBOARD_LL, objKeyboardProcess, GetModuleHandle(objCurrentModule.ModuleName), 0);
             }
         }

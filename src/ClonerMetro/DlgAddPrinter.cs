@@ -1034,7 +1034,7 @@ namespace ClonerMetro
 			item = gCurrentSearchPrinterList[ itemIndex ].Clone( );
 			item.cert_id = txt_ID.Text.Trim();
 			item.cert_bSavePass = chk_SavePasscode.Checked;
-			item.cert_pass = txt_passcode.Text.Trim();
+			item.cert_pass = txt_passcode.Text;
 
 			if ( string.IsNullOrEmpty( item.ipv4Address ) == false )
 			{

@@ -180,7 +180,7 @@ namespace ClonerMetro
             {
                 this.cert_id = this.txt_ID.WaterMarkText;
             }
-            this.cert_pass = this.txt_passcode.Text.Trim();
+            this.cert_pass = this.txt_passcode.Text;
             this.cert_bSavePass = this.chk_SavePasscode.Checked;
 
             if (!string.IsNullOrEmpty(url))

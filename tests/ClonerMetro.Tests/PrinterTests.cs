@@ -128,5 +128,19 @@ namespace ClonerMetro.Tests
                 Assert.Throws<ArgumentException>(() => first.Width);
             }
         }
+
+        [Fact]
+        public void DlgInputPasscode_KeepsThePasscodeAsTyped()
+        {
+            StandIn.Texts();
+            using (Control parent = new Control { Size = new Size(1080, 340) })
+            using (DlgInputPasscode dialog = new DlgInputPasscode(parent, DlgInputPasscode.TypeInputDialog.Proxy) { cert_id = "user", cert_pass = " pass word " })
+            {
+                BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                typeof(DlgInputPasscode).GetMethod("DlgInputPasscode_Load", flags).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                typeof(DlgInputPasscode).GetMethod("btn_OK_Click", flags).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                Assert.Equal(" pass word ", dialog.cert_pass);
+            }
+        }
     }
 }

@@ -125,37 +125,37 @@ namespace ClonerMetro
                 txt_passcode.Text = cert_pass;
                 chk_SavePasscode.Checked = cert_bSavePass;
             }
+            if (this.typeDialog == TypeInputDialog.Proxy)
+            {
+                // set text information proxy
+                localize = Localize.GetLocalize("IDS_MSG_INPUT_PROXY_ENTER_USER_ID");
+                txt_ID.WaterMarkText = localize;
+
+                localize = Localize.GetLocalize("IDS_MSG_INPUT_PROXY_ENTER_PASSWORD");
+                txt_passcode.WaterMarkText = localize;
+
+                localize = Localize.GetLocalize("IDS_MSG_INPUT_REMEMBER_PASSWORD");
+                chk_SavePasscode.Text = localize;
+
+                localize = Localize.GetLocalize("IDS_MSG_INPUT_PROXY_MSG_ENTER_USER_ID_PASSWORD");
+                this.lblMessage.Text = localize;
+            }
             else
             {
-                if (this.typeDialog == TypeInputDialog.Proxy)
-                {
-                    // set text information proxy
-                    localize = Localize.GetLocalize("IDS_MSG_INPUT_PROXY_ENTER_USER_ID");
-                    txt_ID.WaterMarkText = localize;
-
-                    localize = Localize.GetLocalize("IDS_MSG_INPUT_PROXY_ENTER_PASSWORD");
-                    txt_passcode.WaterMarkText = localize;
-
-                    localize = Localize.GetLocalize("IDS_MSG_INPUT_REMEMBER_PASSWORD");
-                    chk_SavePasscode.Text = localize;
-
-                    localize = Localize.GetLocalize("IDS_MSG_INPUT_PROXY_MSG_ENTER_USER_ID_PASSWORD");
-                    this.lblMessage.Text = localize;
-                }
-                else
+                if (string.IsNullOrEmpty(cert_id))
                 {
                     // Default username
                     txt_ID.Text = AppSetting.gsDefaultUsername;
-                    // Set Focus for editing
-                    txt_ID.SetFocusStatus();
-                    // set text information normal
-                    localize = Localize.GetLocalize("IDS_DLG_PASSCODE_TXT_PASSCODE");
-                    txt_passcode.WaterMarkText = localize;
-
-                    localize = Localize.GetLocalize("IDS_DLG_PASSCODE_CHK_SAVE_PASSCODE");
-                    chk_SavePasscode.Text = localize;
-                    lblMessage.Text = string.Empty;
                 }
+                // Set Focus for editing
+                txt_ID.SetFocusStatus();
+                // set text information normal
+                localize = Localize.GetLocalize("IDS_DLG_PASSCODE_TXT_PASSCODE");
+                txt_passcode.WaterMarkText = localize;
+
+                localize = Localize.GetLocalize("IDS_DLG_PASSCODE_CHK_SAVE_PASSCODE");
+                chk_SavePasscode.Text = localize;
+                lblMessage.Text = string.Empty;
             }
             Hook.KBHook.SetWindowsHookEx();
         }

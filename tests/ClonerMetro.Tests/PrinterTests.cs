@@ -130,7 +130,7 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
-        public void DlgInputPasscode_KeepsThePasscodeAsTyped()
+        public void DlgInputPasscode_ShowsTheProxyTextsForAGivenId_AndKeepsThePasscodeAsTyped()
         {
             StandIn.Texts();
             using (Control parent = new Control { Size = new Size(1080, 340) })
@@ -138,6 +138,7 @@ namespace ClonerMetro.Tests
             {
                 BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
                 typeof(DlgInputPasscode).GetMethod("DlgInputPasscode_Load", flags).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                Assert.Equal(Localize.GetLocalize("IDS_MSG_INPUT_PROXY_MSG_ENTER_USER_ID_PASSWORD"), ((Label)typeof(DlgInputPasscode).GetField("lblMessage", flags).GetValue(dialog)).Text);
                 typeof(DlgInputPasscode).GetMethod("btn_OK_Click", flags).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
                 Assert.Equal(" pass word ", dialog.cert_pass);
             }

@@ -43,8 +43,8 @@ namespace ClonerMetro.ControlsCustom {
 
             Rectangle rc = new Rectangle(this.Padding.Left,
                                         this.Padding.Top,
-                                        this.Width - this.Padding.Right,
-                                          this.Height - this.Padding.Bottom);
+                                        this.Width - this.Padding.Horizontal,
+                                          this.Height - this.Padding.Vertical);
             TextRenderer.DrawText(e.Graphics,
                                  this.Text,
                                  this.Font,

@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using ClonerMetro.Common.CommandFile;
+using ClonerMetro.ControlsCustom;
 using ClonerMetro.Common.JSon;
 using ClonerMetro.MetroControlManagement;
 using ClonerMetro.PrinterListControl;
@@ -109,6 +110,20 @@ namespace ClonerMetro.Tests
                 Assert.NotEmpty(rows);
                 Assert.InRange(rows.Min(), 40 / 2 - 7, 40 / 2 + 8);
                 Assert.InRange(rows.Max(), 40 / 2 - 7, 40 / 2 + 8);
+            }
+        }
+
+        [Fact]
+        public void ButtonMetro_DrawsRightAlignedTextInsideItsPadding()
+        {
+            using (ButtonMetro button = new ButtonMetro { Text = "Printer", Size = new Size(200, 40), Padding = new Padding(40, 0, 40, 0), TextAlign = ContentAlignment.MiddleRight, BackColor = Color.White, ForeColor = Color.Black })
+            using (Bitmap bitmap = new Bitmap(200, 40))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                typeof(ButtonMetro).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { new PaintEventArgs(graphics, new Rectangle(0, 0, 200, 40)) });
+                int[] columns = Enumerable.Range(0, 200).Where(x => Enumerable.Range(0, 40).Any(y => bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb())).ToArray();
+                Assert.NotEmpty(columns);
+                Assert.InRange(columns.Max(), 150, 160);
             }
         }
 

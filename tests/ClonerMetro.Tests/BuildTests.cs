@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using ClonerMetro.Common;
 using ClonerMetro.Common.CommandFile;
 using ClonerMetro.Common.Downloader;
@@ -122,6 +123,22 @@ namespace ClonerMetro.Tests
             Assert.Equal(700 * 1024, new FileInfo(path + ".1").Length);
             Assert.Equal(700 * 1024, new FileInfo(path).Length);
             Assert.False(File.Exists(path + ".3"));
+            using (FileStreamWithBackup stream = new FileStreamWithBackup(path, 1, 2, FileMode.Append))
+            {
+                byte[] block = new byte[600 * 1024];
+                Thread writer = new Thread(() =>
+                {
+                    for (int i = 0; i < 20; i++)
+                    {
+                        stream.Write(block, 0, block.Length);
+                    }
+                });
+                writer.Start();
+                while (writer.IsAlive)
+                {
+                    stream.Flush();
+                }
+            }
         }
 
         private static int BigEndian(byte[] b, int i)

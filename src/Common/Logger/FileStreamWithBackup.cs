@@ -52,7 +52,10 @@ namespace ClonerMetro.Common.Logger.TraceLog
 
         public override void Flush()
         {
-            stream.Flush();
+            lock (this)
+            {
+                stream.Flush();
+            }
         }
 
         protected override void Dispose(bool disposing)

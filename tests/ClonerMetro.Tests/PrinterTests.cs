@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using ClonerMetro.Common.CommandFile;
+using ClonerMetro.ControlsCustom;
 using ClonerMetro.Common.JSon;
 using ClonerMetro.MetroControlManagement;
 using ClonerMetro.PrinterListControl;
@@ -137,6 +138,20 @@ namespace ClonerMetro.Tests
         }
 
         [Fact]
+        public void ButtonMetro_DrawsRightAlignedTextInsideItsPadding()
+        {
+            using (ButtonMetro button = new ButtonMetro { Text = "Printer", Size = new Size(200, 40), Padding = new Padding(40, 0, 40, 0), TextAlign = ContentAlignment.MiddleRight, BackColor = Color.White, ForeColor = Color.Black })
+            using (Bitmap bitmap = new Bitmap(200, 40))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                typeof(ButtonMetro).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { new PaintEventArgs(graphics, new Rectangle(0, 0, 200, 40)) });
+                int[] columns = Enumerable.Range(0, 200).Where(x => Enumerable.Range(0, 40).Any(y => bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb())).ToArray();
+                Assert.NotEmpty(columns);
+                Assert.InRange(columns.Max(), 150, 160);
+            }
+        }
+
+        [Fact]
         public void WidgetManagementButton_ReleasesTheIconItShowedBefore()
         {
             StandIn.Texts();
@@ -153,6 +168,21 @@ namespace ClonerMetro.Tests
                 Assert.NotSame(first, picture.Image);
                 Assert.Throws<ArgumentException>(() => first.Width);
                 Assert.Throws<ArgumentException>(() => firstFont.GetHeight());
+            }
+        }
+
+        [Fact]
+        public void DlgInputPasscode_ShowsTheProxyTextsForAGivenId_AndKeepsThePasscodeAsTyped()
+        {
+            StandIn.Texts();
+            using (Control parent = new Control { Size = new Size(1080, 340) })
+            using (DlgInputPasscode dialog = new DlgInputPasscode(parent, DlgInputPasscode.TypeInputDialog.Proxy) { cert_id = "user", cert_pass = " pass word " })
+            {
+                BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                typeof(DlgInputPasscode).GetMethod("DlgInputPasscode_Load", flags).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                Assert.Equal(Localize.GetLocalize("IDS_MSG_INPUT_PROXY_MSG_ENTER_USER_ID_PASSWORD"), ((Label)typeof(DlgInputPasscode).GetField("lblMessage", flags).GetValue(dialog)).Text);
+                typeof(DlgInputPasscode).GetMethod("btn_OK_Click", flags).Invoke(dialog, new object[] { dialog, EventArgs.Empty });
+                Assert.Equal(" pass word ", dialog.cert_pass);
             }
         }
     }

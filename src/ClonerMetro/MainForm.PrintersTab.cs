@@ -944,7 +944,8 @@ namespace ClonerMetro
 
             this.deleteOldestFolderFlg = false;
             BackupFolderSysOID = AppSetting.gsAppDataFolder + "\\Bkup\\" + sysOID;
-            ipVersion = GetIPTypeUrl.GetIpTypeUrl(ip, true) + port;
+            ipVersion = GetIPTypeUrl.GetIpTypeUrl(string.IsNullOrEmpty(gThreadGetPrinterInfo_Data.ipv4Address) ? gThreadGetPrinterInfo_Data.ipv6Address : gThreadGetPrinterInfo_Data.ipv4Address, true)
+                + (string.IsNullOrEmpty(port) ? string.Empty : ":" + port);
             DateTime dateTimeBackup = DateTime.Now;
             string strBackupDatetime = dateTimeBackup.ToString(stringDateFormat);
             string newDirectoryNamePath = BackupFolderSysOID + @"\" + mac + "_" + strBackupDatetime;

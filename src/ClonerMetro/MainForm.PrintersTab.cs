@@ -1922,6 +1922,7 @@ namespace ClonerMetro
                     else
                     {
                         nStatus = UPDATE_STATUS.STATUS_UPDATED;
+                        gThreadGetPrinterInfo_Data.currentPrinterInfo = printerInfoAfterUpdate.currentPrinterInfo;
                     }
 
                     // hide - update button message
